@@ -1,0 +1,14 @@
+using HGL;
+using UnityEngine;
+
+namespace Minigame
+{
+    public class StartPanel : MonoBehaviour
+    {
+        public void OnButtonStartClick()
+        {
+            // The game starts only from the close callback, after the window has shut.
+            GetComponent<HGL_UGUIWindow>().Close(false, false, null, LocalSingletonBehaviour<MinigameManager>.I.OnButtonStartClick);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Throws away everything the player carries.
+/// </summary>
+public class TrashbinObject : BaseObject
+{
+	#region PublicMethods
+
+	public override IEnumerator Process()
+	{
+		LocalSingletonBehaviour<InventoryManager>.I.CleanInventory();
+		Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("trashbin"),
+			Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+
+		yield return null;
+	}
+
+	#endregion
+}
