@@ -136,7 +136,7 @@ public class BaseClientObject: BaseObject
         Client.Type = LocalSingletonBehaviour<ClientManager>.I.GetFreeClientType();
         //Update visuals
         MoodClientObject.UpdateVisuals(Client.Mood);
-        Animator.runtimeAnimatorController = GlobalSingletonBehaviour<ResourcesManager>.I.GetClientAnimator(Client.Type);
+        Animator.runtimeAnimatorController = GlobalSingletonBehaviour<ResourcesManager>.I.GetClientAnimator(Client.Type, GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld());
         // Rebind resets the animator to the new controller's default state, so WaitForAnimationTag
         // in Appearing starts from a clean state.
         Animator.Rebind();

@@ -102,8 +102,8 @@ public abstract class BaseDropItem : MonoBehaviour
 	public virtual IEnumerator Appear()
 	{
 		State = DropItemStates.Appearing;
-		Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("item_fly"),
-			Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+		Cyvatix.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("item_fly"),
+			Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 		yield return MoveToPoint(appearStartPosition, appearEndPosition, appearMoveSpeed);
 
 		// Live starts before the appear callbacks, so handlers already find the item in the Live
@@ -214,8 +214,8 @@ public abstract class BaseDropItem : MonoBehaviour
 		Vector3 currValue = Vector3.zero;
 		Vector3 currPos = Vector3.zero;
 
-		Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("item_fly"),
-			Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+		Cyvatix.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("item_fly"),
+			Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 
 		while (true)
 		{
@@ -224,7 +224,7 @@ public abstract class BaseDropItem : MonoBehaviour
 			currValue = fly_direction * speed * Time.deltaTime;
 			curr_distance += currValue.magnitude;
 
-			currPos = KBCakeMath.Math.GetBezier2Point(from, middle_pnt, to, curr_distance / distance);
+			currPos = Utils.GetBezier2Point(from, middle_pnt, to, curr_distance / distance);
 			curr_direction = currPos - transform.position;
 			curr_direction.Normalize();
 

@@ -9,7 +9,10 @@ public class BobSpriteController : MonoBehaviour
 	{
 		Stand,
 		GoSwitch,
-		Switch
+		Switch,
+		// CakeOven's names: Work is at the oven switch, Idle is standing.
+		Work = Switch,
+		Idle = Stand
 	}
 
 	[SerializeField]
@@ -27,7 +30,7 @@ public class BobSpriteController : MonoBehaviour
 		// A point of -1 means there is no target.
 		if (!Point.Equals(-1))
 		{
-			// Counts as arrived within 10 units; a GoSwitch move then returns to Stand and clears
+			// Counts as arrived within 10 units; a GoSwitch move then switches to Work and clears
 			// the target.
 			if (Vector2.Distance(transform.position, points[Point].transform.position) > 10)
 			{
@@ -46,7 +49,7 @@ public class BobSpriteController : MonoBehaviour
 			{
 				if (State == States.GoSwitch)
 				{
-					State = States.Stand;
+					State = States.Work;
 					Point = -1;
 				}
 			}
@@ -56,5 +59,10 @@ public class BobSpriteController : MonoBehaviour
 	public void SetStateAnimator(int state)
 	{
 		transform.GetChild(0).GetComponent<Animator>().SetInteger("State", state);
+	}
+
+	public void SetStateAnimator(States state)
+	{
+		SetStateAnimator((int)state);
 	}
 }

@@ -21,7 +21,7 @@ public class ChooseProfilePanel : MonoBehaviour
     [SerializeField]
     private Button okButton;
 
-    public void Init(List<Cyvatix.Profiles.Profile> profiles)
+    public void Init(List<Jin.Profiles.Profile> profiles)
     {
         // Buttons beyond the profile count are hidden; profiles beyond the button count are not
         // shown.
@@ -89,7 +89,7 @@ public class ChooseProfilePanel : MonoBehaviour
         // Adds the profile and makes it current in one call; any error code other than NO_ERRORS
         // shows a dialog.
         CreateProfileErrorCodes errorCode = GlobalSingletonBehaviour<UserData>.I.AddAndSetProfile(name);
-        if (errorCode != CreateProfileErrorCodes.NO_ERRORS)
+        if (errorCode != CreateProfileErrorCodes.Ok)
         {
             CommonPanel1 errorCreatingProfilePanel = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
             // After the error dialog's OK the name dialog reopens so the user can try again.

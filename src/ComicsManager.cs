@@ -83,7 +83,7 @@ public class ComicsManager : LocalSingletonBehaviour<ComicsManager>
 
     public void ContinueComix()
     {
-        Jin.Audio.AudioManager.Instance.StopSound(GlobalSingletonBehaviour<ResourcesManager>.I.GetMusic("comics"), 0);
+        Cyvatix.Audio.AudioManager.Instance.StopSound(GlobalSingletonBehaviour<ResourcesManager>.I.GetMusic("comics"), 0);
         // TargetLevel defaults to -1 unless set in the inspector.
         GlobalSingletonBehaviour<TransitionManager>.I.LoadLevel(TargetLevel, true);
     }

@@ -250,6 +250,9 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
         return results;
     }
 
+    // The values of Compare.Type.
+    public static class TypeIngredient { public const int Shortcake = 0, Topping = 1, Decor = 2; }
+
     /// <summary>
     /// Type is 0 for shortcake, 1 for topping and 2 for decor. Ingredient is always the template
     /// object, for display.

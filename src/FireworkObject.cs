@@ -90,8 +90,8 @@ public class FireworkObject : BaseObject
 			{
 				if (!alreadyFilled)
 				{
-					Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("firework_ready"),
-						Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+					Cyvatix.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("firework_ready"),
+						Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 					alreadyFilled = true;
 				}
 			}
@@ -200,8 +200,8 @@ public class FireworkObject : BaseObject
 		LocalSingletonBehaviour<ClientManager>.I.FireworkEffect();
 		// Random.Range with int bounds excludes the upper bound, so one of three sounds, 1 to 3,
 		// is picked.
-		Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("firework0" + Random.Range(1, 4)),
-			Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+		Cyvatix.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("firework0" + Random.Range(1, 4)),
+			Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 		NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("usefirework", 1, false, 1));
 	}
 

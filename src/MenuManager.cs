@@ -98,7 +98,7 @@ public class MenuManager : LocalSingletonBehaviour<MenuManager> {
 		var result = GlobalSingletonBehaviour<UserData>.I.AddAndSetProfile(name);
 		// When creation fails, the error panel's OK button leads back to profile creation. A
 		// duplicate name gets its own message.
-		if (result != CreateProfileErrorCodes.None) {
+		if (result != CreateProfileErrorCodes.Ok) {
 			var panel2 = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
 			panel2.OnOk += Panel_ErrorCreatingProfile_OnOk;
 			if (result == CreateProfileErrorCodes.ProfileExist) {

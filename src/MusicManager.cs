@@ -40,63 +40,63 @@ public class MusicManager : GlobalSingletonBehaviour<MusicManager>
         // Several scenes share a track, for example all shops use "shop". PlayMusic does not
         // restart a track that is already playing, so moving between them continues the music
         // without a break.
-        if (id.Equals(TransitionManager.SceneMainMenuId))
+        if (id.Equals(TransitionManager.ID_SCENE_MAIN_MENU))
         {
             PlayMusic("mainmenu");
         }
-        else if (id.Equals(TransitionManager.SceneLoadingMenuId))
+        else if (id.Equals(TransitionManager.ID_SCENE_MAP))
         {
             PlayMusic("mainmenu");
         }
-        else if (id.Equals(TransitionManager.Scene1stRestorauntId))
+        else if (id.Equals(TransitionManager.ID_SCENE_WORLD_01))
         {
             PlayMusic("world01");
         }
-        else if (id.Equals(TransitionManager.Scene2ndRestorauntId))
+        else if (id.Equals(TransitionManager.ID_SCENE_WORLD_02))
         {
             PlayMusic("world02");
         }
-        else if (id.Equals(TransitionManager.Scene3rdRestorauntId))
+        else if (id.Equals(TransitionManager.ID_SCENE_WORLD_03))
         {
             PlayMusic("world03");
         }
-        else if (id.Equals(TransitionManager.Scene1stShopId))
+        else if (id.Equals(TransitionManager.ID_SCENE_SHOP_01))
         {
             PlayMusic("shop");
         }
-        else if (id.Equals(TransitionManager.Scene2ndShopId))
+        else if (id.Equals(TransitionManager.ID_SCENE_SHOP_02))
         {
             PlayMusic("shop");
         }
-        else if (id.Equals(TransitionManager.Scene3rdShopId))
+        else if (id.Equals(TransitionManager.ID_SCENE_SHOP_03))
         {
             PlayMusic("shop");
         }
-        else if (id.Equals(TransitionManager.Scene1stComicsId))
+        else if (id.Equals(TransitionManager.ID_SCENE_COMICS1))
         {
             PlayMusic("comics");
         }
-        else if (id.Equals(TransitionManager.Scene2ndComicsId))
+        else if (id.Equals(TransitionManager.ID_SCENE_COMICS2))
         {
             PlayMusic("comics");
         }
-        else if (id.Equals(TransitionManager.Scene3rdComicsId))
+        else if (id.Equals(TransitionManager.ID_SCENE_COMICS3))
         {
             PlayMusic("comics");
         }
-        else if (id.Equals(TransitionManager.SceneFinalComicsId))
+        else if (id.Equals(TransitionManager.ID_SCENE_COMICS4))
         {
             PlayMusic("comics");
         }
-        else if (id.Equals(TransitionManager.SceneOutroComicsId))
+        else if (id.Equals(TransitionManager.ID_SCENE_COMICS5))
         {
             PlayMusic("comics");
         }
-        else if (id.Equals(TransitionManager.SceneMiniGameId))
+        else if (id.Equals(TransitionManager.ID_SCENE_MINIGAME))
         {
             PlayMusic("minigame");
         }
-        else if (id.Equals(TransitionManager.SceneFinalFinalId))
+        else if (id.Equals(TransitionManager.ID_SCENE_TROPHY))
         {
             PlayMusic("mainmenu");
         }

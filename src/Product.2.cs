@@ -9,7 +9,7 @@ using UnityEngine;
 /// subclasses expose their own serialized view.
 /// </summary>
 [Serializable]
-public class Product
+public partial class Product
 {
 
     public ProductTypes Type;

@@ -54,7 +54,7 @@ public class SlotItem : MonoBehaviour
 
             // The curve parameter is the travelled share of the straight distance; for example 50
             // of 200 units gives 0.25.
-            currPos = KBCakeMath.Math.GetBezier2Point(fromPosition, middle_pnt, to, curr_distance / distance);
+            currPos = Utils.GetBezier2Point(fromPosition, middle_pnt, to, curr_distance / distance);
             curr_direction = currPos - (Vector2)GetComponent<RectTransform>().position;
             curr_direction.Normalize();
             transform.position = currPos;

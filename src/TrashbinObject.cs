@@ -11,8 +11,8 @@ public class TrashbinObject : BaseObject
 	public override IEnumerator Process()
 	{
 		LocalSingletonBehaviour<InventoryManager>.I.CleanInventory();
-		Jin.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("trashbin"),
-			Jin.Audio.AudioManager.TypesAudioSource.Sfx, false);
+		Cyvatix.Audio.AudioManager.Instance.PlaySound(GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("trashbin"),
+			Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 
 		yield return null;
 	}

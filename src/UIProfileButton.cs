@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public class UIProfileButton : MonoBehaviour
 {
-    Cyvatix.Profiles.Profile profile;
-    public Cyvatix.Profiles.Profile Profile
+    Jin.Profiles.Profile profile;
+    public Jin.Profiles.Profile Profile
     {
         get
         {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

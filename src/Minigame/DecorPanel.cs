@@ -49,7 +49,7 @@ namespace Minigame
             bool clickedOnSameTab = false;
             for (int i = 0; i < tabs.Length; i++)
             {
-                if (tabs[i].GetComponent<HGL.HGL_UGUIWindow>().State == HGL.HGL_WindowStates.Open || tabs[i].GetComponent<HGL.HGL_UGUIWindow>().State == HGL.HGL_WindowStates.Opening)
+                if (tabs[i].GetComponent<RENDATIA.RENDATIA_UGUIWindow>().State == HGL.HGL_WindowStates.Open || tabs[i].GetComponent<RENDATIA.RENDATIA_UGUIWindow>().State == HGL.HGL_WindowStates.Opening)
                 {
                     tabs[i].GetComponent<HGL.HGL_Panel>().ClosePanel();
                     indexLastOpenTabs = i;
@@ -87,7 +87,7 @@ namespace Minigame
         IEnumerator WaitForCloseLastTab(int num, int lastIndex)
         {
             lastNumWaitPanel = num;
-            while (tabs[lastIndex].GetComponent<HGL.HGL_UGUIWindow>().State != HGL.HGL_WindowStates.Closed)
+            while (tabs[lastIndex].GetComponent<RENDATIA.RENDATIA_UGUIWindow>().State != HGL.HGL_WindowStates.Closed)
             {
                 yield return null;
             }

@@ -8,7 +8,7 @@ namespace Minigame
         public void OnButtonStartClick()
         {
             // The game starts only from the close callback, after the window has shut.
-            GetComponent<HGL_UGUIWindow>().Close(false, false, null, LocalSingletonBehaviour<MinigameManager>.I.OnButtonStartClick);
+            GetComponent<RENDATIA.RENDATIA_UGUIWindow>().Close(false, false, null, LocalSingletonBehaviour<MinigameManager>.I.OnButtonStartClick);
         }
     }
 }
