@@ -74,9 +74,9 @@ public class ChooseProfilePanel : MonoBehaviour
 
     public void AddProfile()
     {
-        // Subscribe before opening; the handler unsubscribes itself so repeated opens don't stack
-        // callbacks.
+        // Subscribe before opening, once: a window closed without a name leaves the handler hooked.
         CreatingProfilePanel creatingProfilePanel = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CreatingProfilePanel").GetComponent<CreatingProfilePanel>();
+        creatingProfilePanel.OnEnterNameSuccess -= Panel_OnEnterNameSuccess;
         creatingProfilePanel.OnEnterNameSuccess += Panel_OnEnterNameSuccess;
         creatingProfilePanel.Init();
         LocalSingletonBehaviour<RENDATIA_WindowManager>.I.OpenWindow(null, creatingProfilePanel.SetFocusOnInputField, "CreatingProfilePanel", false, true, false);

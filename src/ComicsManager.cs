@@ -84,7 +84,7 @@ public class ComicsManager : LocalSingletonBehaviour<ComicsManager>
     public void ContinueComix()
     {
         Cyvatix.Audio.AudioManager.Instance.StopSound(GlobalSingletonBehaviour<ResourcesManager>.I.GetMusic("comics"), 0);
-        // TargetLevel defaults to -1 unless set in the inspector.
-        GlobalSingletonBehaviour<TransitionManager>.I.LoadLevel(TargetLevel, true);
+        // TargetLevel defaults to -1 unless set in the inspector; the comic is not shown again.
+        GlobalSingletonBehaviour<TransitionManager>.I.LoadLevel(TargetLevel, true, false);
     }
 }

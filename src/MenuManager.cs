@@ -114,8 +114,8 @@ public class MenuManager : LocalSingletonBehaviour<MenuManager> {
 
 	private void AddProfile() {
 		var panel = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CreatingProfilePanel").GetComponent<CreatingProfilePanel>();
-		// Subscribed on each AddProfile call. This is balanced only because the success handler
-		// unsubscribes.
+		// Subscribed once: a window closed without a name leaves the handler hooked.
+		panel.OnEnterNameSuccess -= Panel_OnEnterNameSuccess;
 		panel.OnEnterNameSuccess += Panel_OnEnterNameSuccess;
 		panel.Init();
 		LocalSingletonBehaviour<RENDATIA_WindowManager>.I.OpenWindow(null, panel.SetFocusOnInputField, "CreatingProfilePanel");				

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -24,6 +26,10 @@ public static class ObjectCopier
         if (!ReferenceEquals(source, null))
         {
             IFormatter formatter = new BinaryFormatter();
+            // .NET's formatter can't read back an Enum[] (the store of a List<Enum>), so such lists travel as object[].
+            var selector = new SurrogateSelector();
+            selector.AddSurrogate(typeof(List<Enum>), new StreamingContext(StreamingContextStates.All), new EnumListSurrogate());
+            formatter.SurrogateSelector = selector;
             Stream stream = new MemoryStream();
             using (stream)
             {
@@ -39,4 +45,17 @@ public static class ObjectCopier
         }
     }
     #endregion
+
+    private class EnumListSurrogate : ISerializationSurrogate
+    {
+        public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("items", ((List<Enum>)obj).Cast<object>().ToArray());
+        }
+
+        public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
+        {
+            return new List<Enum>(((object[])info.GetValue("items", typeof(object[]))).Cast<Enum>());
+        }
+    }
 }

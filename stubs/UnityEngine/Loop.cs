@@ -26,7 +26,7 @@ namespace UnityEngine
         internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal int m_ResumeFrame;
-        internal float m_ResumeTime;
+        internal double m_ResumeTime;
         internal Coroutine m_WaitFor;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; m_Stack.Push(routine); }
         internal void Stop() { m_Done = true; m_Owner.m_Coroutines.Remove(this); }
@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get { return EngineHost.s_Time; } }
+        public static float time { get { return (float)EngineHost.s_Time; } }
         public static float deltaTime { get { return EngineHost.FrameStep; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
     }
@@ -95,7 +95,7 @@ namespace UnityEngine
                 }
             foreach (var co in s_Coroutines.ToArray())
                 if (!co.m_Done && s_Frame >= co.m_ResumeFrame && s_Time >= co.m_ResumeTime && (co.m_WaitFor == null || co.m_WaitFor.m_Done))
-                    Step(co);
+                    Resume(co);
             s_Coroutines.RemoveAll(co => co.m_Done);
             DoPendingDestroys();
             if (s_PendingScene >= 0) LoadSceneNow();
@@ -135,7 +135,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
         internal static readonly bool[] s_MouseDown = new bool[3], s_MouseUp = new bool[3], s_MouseHeld = new bool[3];
         internal static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-        internal static float s_Time;
+        internal static double s_Time;
         internal static int s_Frame, s_Suspend, s_PendingScene = -1;
         internal static Scene s_ActiveScene = new Scene("", -1);
 
@@ -241,6 +241,13 @@ namespace UnityEngine
                 else if (y is Coroutine other) co.m_WaitFor = other;
                 return;
             }
+        }
+
+        /// <summary>Steps a coroutine; those waiting on it go on in the same frame when it ends.</summary>
+        static void Resume(Coroutine co)
+        {
+            Step(co);
+            if (co.m_Done) foreach (var w in s_Coroutines.ToArray()) if (w.m_WaitFor == co && !w.m_Done) Resume(w);
         }
 
         // Destruction.

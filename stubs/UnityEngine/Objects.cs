@@ -31,7 +31,7 @@ namespace UnityEngine
 
         /// <summary>Destroyed at the end of the frame.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) EngineHost.s_PendingDestroy.Add(obj); }
-        [Obsolete] public static void DestroyObject(Object obj) { Destroy(obj); }
+        [Obsolete("use Object.Destroy")] public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {

@@ -33,7 +33,7 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return false; } }
         public static void Quit() { EngineHost.QuitRequested = true; }
         /// <summary>Writes a blank 1x1 PNG under that name (no renderer here).</summary>
-        [Obsolete]
+        [Obsolete("use ScreenCapture.CaptureScreenshot")]
         public static void CaptureScreenshot(string filename)
         {
             File.WriteAllBytes(filename, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));

@@ -90,17 +90,15 @@ namespace UnityEngine
         internal List<AnimationState> m_States = new List<AnimationState>();
         [NonSerialized] string m_Playing;
         [NonSerialized] float m_Until = -1f;
-        public AnimationClip clip { get; set; }
 
-        public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState { name = newName }); if (this.clip == null) this.clip = clip; }
+        public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState { name = newName }); }
         public int GetClipCount() { return m_States.Count; }
         public AnimationState this[string name] { get { return m_States.Find(s => s.name == name); } }
-        bool Play() { return Play(clip != null ? clip.name : m_States.Count > 0 ? m_States[0].name : null); }
-        public bool Play(PlayMode mode) { return Play(); }
-        bool Play(string animation)
+        /// <summary>Plays the default (first added) clip.</summary>
+        public bool Play(PlayMode mode)
         {
-            if (animation == null || this[animation] == null) return false;
-            m_Playing = animation;
+            if (m_States.Count == 0) return false;
+            m_Playing = m_States[0].name;
             m_Until = Time.time + PlayTime;
             return true;
         }

@@ -73,8 +73,9 @@ namespace Jin.Profiles
                 return false;
             profiles.Remove(profile);
             File.Delete(ProfilePath(name));
+            // Removing the current profile makes the first one left current.
             if (CurrentProfileName == name)
-                CurrentProfileName = null;
+                CurrentProfileName = profiles.Count > 0 ? profiles[0].Name : null;
             return true;
         }
 
