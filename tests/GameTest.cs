@@ -24,6 +24,6 @@ public abstract class GameTest
 	// A new player's first profile, made through the menu's own window, ends on the Map.
 	protected void NewProfile(string name = "Anna")
 	{
-		Run("wait 1", "type InputField " + name, "click CreatingProfilePanel/Ok", "wait 5");
+		Run("wait 4", "type InputField " + name, "click CreatingProfilePanel/Ok", "wait 5");
 	}
 }
