@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using static SceneKit;
@@ -26,6 +27,9 @@ public static class Game
 		names[TransitionManager.ID_SCENE_SOUNDTRACKS] = "Soundtracks";
 		EngineHost.SceneNames = names;
 		EngineHost.ComposeScene = Scenes.Compose;
+		// Resources holds art for the environment's upgrade levels 1-2 and the artifacts' levels -1..2 (as Upgrades.json and
+		// Artifacts.json price them); the shop finds a top level where the next level has none.
+		EngineHost.ArtExists = path => !Regex.IsMatch(path, @"^Sprites/(Environment/[^/]+/Upgrade([3-9]|\d\d)|Artifacts/([3-9]|\d\d))/");
 		// The profiles are read first: LevelData's load builds clients that read the current profile's artifacts.
 		var profiles = Jin.Profiles.ProfilesManager.Instance;
 		EngineHost.Compose(() =>

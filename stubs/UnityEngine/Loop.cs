@@ -67,6 +67,8 @@ namespace UnityEngine
             return go;
         }
         public static void RegisterPrefab(string path, GameObject prefab) { s_Prefabs[path.Replace('\\', '/')] = prefab; }
+        /// <summary>Whether Resources holds art (a blank placeholder) under a path; set by the host.</summary>
+        public static Func<string, bool> ArtExists = path => true;
 
         public static void PressMouse(int button) { s_MouseDown[button] = true; s_MouseHeld[button] = true; }
         public static void ReleaseMouse(int button) { s_MouseUp[button] = true; s_MouseHeld[button] = false; }

@@ -57,9 +57,6 @@ namespace UnityEngine
         internal override string GetName() { return m_GameObject.m_Name; }
         internal override void SetName(string value) { m_GameObject.m_Name = value; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -152,8 +149,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.m_Type) == null) AddComponent(r.m_Type);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             EngineHost.Refresh(c);
@@ -180,22 +176,10 @@ namespace UnityEngine
         public void SendMessage(string methodName) { EngineHost.SendMessage(this, methodName, false, null); }
         public void SendMessage(string methodName, object value) { EngineHost.SendMessage(this, methodName, true, value); }
 
-        /// <summary>An active object by name, or by path ("Root/Child", "/Root/Child").</summary>
+        /// <summary>The first active object with that name (the active scene and the kept ones).</summary>
         public static GameObject Find(string name)
         {
-            if (name.IndexOf('/') < 0)
-            {
-                foreach (var g in EngineHost.s_Objects) if (g.m_Name == name && g.InWorld && g.activeInHierarchy) return g;
-                return null;
-            }
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.TrimStart('/').Split('/');
-            foreach (var g in EngineHost.s_Objects.ToArray())
-            {
-                if (g.m_Name != parts[0] || !g.InWorld || (rooted && g.m_Transform.m_Parent != null)) continue;
-                var t = parts.Length > 1 ? g.m_Transform.Find(string.Join("/", parts, 1, parts.Length - 1)) : g.m_Transform;
-                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-            }
+            foreach (var g in EngineHost.s_Objects) if (g.m_Name == name && g.InWorld && g.activeInHierarchy) return g;
             return null;
         }
     }
@@ -205,8 +189,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        internal Type m_Type;
+        public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
     }
 }

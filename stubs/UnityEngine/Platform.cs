@@ -72,7 +72,7 @@ namespace UnityEngine
             path = path.Replace('\\', '/');
             if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object))
                 return EngineHost.s_Prefabs.TryGetValue(path, out var prefab) ? prefab as T : null;
-            if (typeof(T) != typeof(Sprite) && typeof(T) != typeof(AudioClip) && typeof(T) != typeof(RuntimeAnimatorController)) return null;
+            if (typeof(T) != typeof(Sprite) && typeof(T) != typeof(AudioClip) && typeof(T) != typeof(RuntimeAnimatorController) || !EngineHost.ArtExists(path)) return null;
             string key = typeof(T).Name + ":" + path;
             if (!EngineHost.s_Placeholders.TryGetValue(key, out var o))
                 EngineHost.s_Placeholders[key] = o = (T)Activator.CreateInstance(typeof(T), true);

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using RENDATIA;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The start: every scene composes with nothing logged as an error, and the window manager opens and closes windows.
+public class SceneTests : GameTest
+{
+	[Fact]
+	public void EverySceneLoadsWithNoError()
+	{
+		NewProfile();
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		Run("call TransitionManager.LoadLevel 13", "wait 6");
+		for (int index = TransitionManager.ID_SCENE_MAIN_MENU; index <= TransitionManager.ID_SCENE_SOUNDTRACKS; index++)
+		{
+			int from = EngineHost.Log.Count;
+			Run("call TransitionManager.LoadScene " + index, "wait 6");
+			Assert.Equal(index, SceneManager.GetActiveScene().buildIndex);
+			Assert.Empty(Errors(from));
+		}
+	}
+
+	[Fact]
+	public void TheWindowManagerRunsTheCallbacksAroundOpenAndClose()
+	{
+		Run("wait 4", "click CreatingProfilePanel/Close", "wait 1");
+		var steps = new List<string>();
+		var windows = RENDATIA_WindowManager.I;
+		windows.OpenWindow(() => steps.Add("before open"), () => steps.Add("after open"), "SettingsPanel");
+		Assert.True(windows.IsOpening("SettingsPanel"));
+		Run("wait 1");
+		Assert.True(windows.IsOpen("SettingsPanel"));
+		Assert.True(windows.GetWindow("SettingsPanel").activeSelf);
+		windows.CloseWindow(() => steps.Add("before close"), () => steps.Add("after close"), "SettingsPanel", false);
+		Assert.True(windows.IsClosing("SettingsPanel"));
+		Run("wait 1");
+		Assert.False(windows.IsOpenOrOpening("SettingsPanel"));
+		Assert.False(windows.GetWindow("SettingsPanel").activeSelf);
+		Assert.Equal(new[] { "before open", "after open", "before close", "after close" }, steps);
+	}
+
+	[Fact]
+	public void AProfilesProgressSurvivesARestart()
+	{
+		NewProfile();
+		UserData.I.AddPiasters(7);
+		UserData.I.SaveUpgrade(1, "CakeOven1", 2);
+		UserData.I.SaveArtifact("speedwaiter", 1);
+		UserData.I.SaveLevelDump(new LevelDump(1, 30));
+		Game.Boot();
+		Run("wait 4");
+		Assert.Equal("Anna", UserData.I.CurrentProfileName);
+		Assert.Equal(7, UserData.I.GetPiasters());
+		Assert.Equal(2, UserData.I.GetUpgrades(1)["CakeOven1"]);
+		Assert.Equal(1, UserData.I.GetArtifact("speedwaiter"));
+		Assert.Equal(30, UserData.I.GetLevelDump(1).Scores);
+	}
+}
