@@ -46,7 +46,7 @@ public static class Commands
 						break;
 					}
 				case "call": Call(rest, output); break;
-				case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
+				case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest.Length == 1 && char.IsDigit(rest[0]) ? "Alpha" + rest : rest, true)); break;
 				case "mouse":
 					{
 						var a = rest.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -135,6 +135,8 @@ public static class Commands
 			var image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) s.Append(" image=" + image.sprite.name);
 			if (image != null && !image.enabled) s.Append(" image-off");
+			var sprite = go.GetComponent<SpriteRenderer>();
+			if (sprite != null && sprite.sprite != null) s.Append(" sprite=" + sprite.sprite.name);
 			var button = go.GetComponent<Button>();
 			if (button != null) s.Append(button.interactable ? " button" : " button(disabled)");
 			var toggle = go.GetComponent<Toggle>();

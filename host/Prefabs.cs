@@ -84,9 +84,7 @@ public static class Prefabs
 		int n = key[key.Length - 1] - '0';
 		if (key.StartsWith("CakeOven") && key != "CakeOvenTrays")
 		{
-			var sprite = Obj("CakeOvenSprite", go.transform);
-			sprite.AddComponent<SpriteRenderer>();
-			sprite.AddComponent<Animator>();
+			Obj("CakeOvenSprite", go.transform).AddComponent<Animator>();
 			Add<CakeOven>(go, "cakeTemple", new CakeTemple { Ingredients = new List<CakeIngredientTypes> { (CakeIngredientTypes)(CakeIngredientTypes.Shortcake1 + n - 1) } });
 		}
 		else if (key == "CakeOvenTrays")

@@ -8,8 +8,8 @@ using static SceneKit;
 public static partial class Scenes
 {
 	static readonly string[] ArtifactKeys = { "speedwaiter", "startmood", "speeddog", "timewait", "firework" };
-	// The level whose goal unlocks each artifact slot.
-	static readonly int[] ArtifactUnlock = { 7, 10, 15, 20, 25 };
+	// The level whose goal unlocks each artifact slot (the dog's and the firework's with the levels that bring them).
+	static readonly int[] ArtifactUnlock = { 2, 7, 21, 12, 22 };
 
 	public static void Shop(int world)
 	{
@@ -29,14 +29,12 @@ public static partial class Scenes
 		Manager<UpgradeShopManager>("plates", plates.ToArray());
 
 		var ui = Obj("ShopUI").transform;
-		ui.gameObject.AddComponent<Canvas>();
 		var start = ClickButton("ButtonStart", ui, 1700, 100);
 		var chest = ClickButton("Chest", ui, 1700, 500);
 		Obj("TriggerButtonArtifact", chest.transform);
 		var pause = ClickButton("ButtonPause", ui, 1850, 1030);
 
 		var canvas = Obj("ArtifactShopCanvas");
-		canvas.AddComponent<Canvas>();
 		var elements = new ArtifactElement[ArtifactKeys.Length];
 		var doors = new GameObject[ArtifactKeys.Length];
 		for (int i = 0; i < elements.Length; i++)

@@ -33,7 +33,6 @@ public static partial class Scenes
 
 		// The HUD: money, piasters, goal, tasks and the piggy meter; day and client count; pause.
 		var hud = Obj("HUD").transform;
-		hud.gameObject.AddComponent<Canvas>();
 		var status = Obj("StatusPanel", hud, 1500, 950, 600, 200);
 		var money = Text("Money", status.transform);
 		money.transform.localPosition = new Vector3(200, 50, 0);
@@ -70,7 +69,7 @@ public static partial class Scenes
 		// Coins land around a point far from the stations (their x, y rectangles hold no station) and fly to the money label.
 		var coins = Place(Obj("CoinsPoint"), 600, -1000);
 		var kitchen = Kitchen();
-		Manager<ItemManager>("moneyTextTransform", money.transform, "fireworkTransform", kitchen.Firework.transform, "appearEndPositionPoint", coins.transform,
+		Manager<ItemManager>("moneyTextTransform", money.transform, "appearEndPositionPoint", coins.transform,
 			"minOffsetEndPos", new Vector3(-200, 0, -50), "maxOffsetEndPos", new Vector3(200, 0, 50), "coinLiveDuration", 20f,
 			"layer", (LayerMask)(1 << Prefabs.CoinLayer), "cam", cam);
 		Manager<UpgradesManager>("environmentObjects", kitchen.Environments.ToArray(), "upgradeableObjects", kitchen.Objects.ToArray());
@@ -109,7 +108,6 @@ public static partial class Scenes
 	{
 		var t = Place(Obj("TableClient" + id, parent), TableX(id), TableZ, 150, 100);
 		var client = Obj("Client", t.transform);
-		client.AddComponent<SpriteRenderer>();
 		client.AddComponent<Animator>();
 		var moodGo = Obj("Mood", t.transform);
 		var moods = new Sprite[10];
@@ -133,7 +131,6 @@ public static partial class Scenes
 	{
 		public List<BaseUpgradeableObject> Objects = new List<BaseUpgradeableObject>();
 		public List<EnvironmentObject> Environments = new List<EnvironmentObject>();
-		public GameObject Firework;
 	}
 
 	// The kitchen, shared by World and Shop: the room's environment sprites (floors, wall, furniture, table cloths),
@@ -184,7 +181,6 @@ public static partial class Scenes
 		Obj("Fill", fireworkBar.transform).AddComponent<Image>();
 		fireworkBar.AddComponent<FireworkHudBar>();
 		k.Objects.Add(Upgradeable("Firework", kitchen, 1200, 400, Utility("fireworkHudBar", fireworkBar)));
-		k.Firework = k.Objects[k.Objects.Count - 1].gameObject;
 		Add<TrashbinObject>(Place(Obj("Trashbin", kitchen), 0, 400), "NameObject", "Trashbin");
 		return k;
 	}

@@ -12,11 +12,12 @@ public class SceneTests : GameTest
 	{
 		NewProfile();
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		Run("call TransitionManager.LoadLevel 13", "wait 6");
+		Run("call TransitionManager.LoadLevel 3", "wait 6");
 		for (int index = TransitionManager.ID_SCENE_MAIN_MENU; index <= TransitionManager.ID_SCENE_SOUNDTRACKS; index++)
 		{
 			int from = EngineHost.Log.Count;
-			Run("call TransitionManager.LoadScene " + index, "wait 6");
+			// The map forgets the minigame's number, so the minigame is reached as a player reaches it.
+			Run(index == TransitionManager.ID_SCENE_MINIGAME ? "call TransitionManager.LoadLevel 13" : "call TransitionManager.LoadScene " + index, "wait 6");
 			Assert.Equal(index, SceneManager.GetActiveScene().buildIndex);
 			Assert.Empty(Errors(from));
 		}

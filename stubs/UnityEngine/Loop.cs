@@ -72,7 +72,12 @@ namespace UnityEngine
 
         public static void PressMouse(int button) { s_MouseDown[button] = true; s_MouseHeld[button] = true; }
         public static void ReleaseMouse(int button) { s_MouseUp[button] = true; s_MouseHeld[button] = false; }
-        public static void PressKey(KeyCode key) { s_KeysDown.Add(key); }
+        /// <summary>A mouse "key" is a click of that button: down and up in the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) { PressMouse(key - KeyCode.Mouse0); ReleaseMouse(key - KeyCode.Mouse0); }
+            else s_KeysDown.Add(key);
+        }
 
         public static IEnumerable<GameObject> RootObjects()
         {
