@@ -112,7 +112,7 @@ namespace Minigame {
                         if (raycastObject == table) {
                             DrawShortcake(ing, cakeParent.transform);
                         } else {
-                            if (cakeInfo.Shortcakes.Contains(raycastObject)) {
+                            if (cakeInfo != null && cakeInfo.Shortcakes.Contains(raycastObject)) {
                                 raycastObject.GetComponent<Image>().sprite = GetIngredientSprite(ing);
                             }
                         }
