@@ -87,7 +87,7 @@ public static class Commands
 	{
 		var stack = new Stack<KeyValuePair<string, Transform>>();
 		foreach (var root in EngineHost.RootObjects().Reverse())
-			if (root != null && root.activeSelf) stack.Push(new KeyValuePair<string, Transform>(root.name, root.transform));
+			if (root != null && Shown(root.transform)) stack.Push(new KeyValuePair<string, Transform>(root.name, root.transform));
 		while (stack.Count > 0)
 		{
 			var p = stack.Pop();
@@ -95,9 +95,16 @@ public static class Commands
 			for (int i = p.Value.childCount - 1; i >= 0; i--)
 			{
 				var c = p.Value.GetChild(i);
-				if (c.gameObject.activeSelf) stack.Push(new KeyValuePair<string, Transform>(p.Key + "/" + c.name, c));
+				if (Shown(c)) stack.Push(new KeyValuePair<string, Transform>(p.Key + "/" + c.name, c));
 			}
 		}
+	}
+
+	// Active and not in a closed window (a closed window's object stays active, hidden by its state).
+	static bool Shown(Transform t)
+	{
+		var w = t.GetComponent<RENDATIA_UGUIWindow>();
+		return t.gameObject.activeSelf && (w == null || w.State != HGL.HGL_WindowStates.Closed);
 	}
 
 	// An active object by its path from a root, the end of its path, or its name.

@@ -77,7 +77,6 @@ public static class SceneKit
 	{
 		var go = Obj(name, windowManager);
 		go.AddComponent<RENDATIA.RENDATIA_UGUIWindow>();
-		go.SetActive(false);
 		return go;
 	}
 

@@ -38,7 +38,7 @@ public class SceneTests : GameTest
 		Assert.True(windows.IsClosing("SettingsPanel"));
 		Run("wait 1");
 		Assert.False(windows.IsOpenOrOpening("SettingsPanel"));
-		Assert.False(windows.GetWindow("SettingsPanel").activeSelf);
+		Assert.True(windows.GetWindow("SettingsPanel").activeSelf);
 		Assert.Equal(new[] { "before open", "after open", "before close", "after close" }, steps);
 	}
 

@@ -14,7 +14,8 @@ namespace RENDATIA
         private Coroutine transition;
         private MonoBehaviour runner;
 
-        // A window starts Closed (inactive).
+        // A window starts Closed. A closed window's object stays active (its scripts run; StartCoroutine works
+        // on it before it opens); only its state hides it.
         public HGL_WindowStates State { get; private set; }
 
         // The flags (immediately, modal, ...) are not honoured: nothing animates or blocks input here.
@@ -48,8 +49,6 @@ namespace RENDATIA
             yield return new WaitForSeconds(TransitionTime);
             transition = null;
             State = end;
-            if (end == HGL_WindowStates.Closed)
-                gameObject.SetActive(false);
             if (onAfter != null)
                 onAfter();
         }

@@ -1,0 +1,133 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tutorials with tips on, through the start's scenes: level 1's followed to its end, the first step of the other levels',
+// stopping one (Skip, closing its hint, the tutorial button), and the shop's and the collection's.
+public class TutorialTests : GameTest
+{
+	string After(params string[] commands) { Run(commands); return Hint(); }
+	// The hint that opens next (within 10 s) after the commands.
+	string NextHint(params string[] commands) { Run(commands); for (int i = 0; i < 40 && Hint() == null; i++) Run("wait 0.25"); return Hint(); }
+	string Hint() => Run("show").Split('\n').Where(l => l.StartsWith("WindowManager/PanelHint/Text")).Select(l => l.Split('"')[1]).FirstOrDefault();
+	static string Text(string key) => LocalizationManager.GetLocalizedString(key);
+	static bool Allowed(string name) => EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>(true)).Any(b => (b.NameObject == name || b.name == name) && b.Available);
+	static void Pass(int last) { for (int i = 1; i <= last; i++) UserData.I.SaveLevelDump(new LevelDump(i, LevelData.I.GetLevel(i).Goal)); }
+	// The level entered from its shop, its start panel closed.
+	void Play(int level) => Run("call TransitionManager.LoadLevel " + level, "wait 5", "click ButtonStart", "wait 5", "click LevelStartPanel/Continue", "wait 6");
+	bool Ended() => !TutorialManager.I.TutorialButton.activeSelf && Allowed("Trashbin") && LevelLoopManager.I.CanEnd;
+
+	[Fact]
+	public void Level1sTutorialFollowedHintByHintEndsAndFreesTheLevel()
+	{
+		NewProfile();
+		Run("call TransitionManager.LoadLevel 1", "wait 5", "call ComicsManager.ContinueComix", "wait 5", "click LevelStartPanel/Continue", "wait 2");
+		Assert.Equal(Text("tutorial_hnt_level1_hint1"), Hint());
+		Assert.Equal(Text("tutorial_hnt_level1_hint2"), After("wait 8"));
+		Assert.False(Allowed("Trashbin"));
+		(string step, string key)[] steps = {
+			("click TableClient1", "hint5"), ("click CakeOven1(Clone)", "hint8"), ("wait 10", "hint7"), ("click CakeOvenTray01", "hint6"),
+			("click TableClient1", "hint9"), ("click TableClient1", "hint10") };
+		foreach (var s in steps) Assert.Equal(Text("tutorial_hnt_level1_" + s.key), After(s.step, "wait 4"));
+		var coin = Run("show").Split('\n').Select(l => l.Split(' ')[0]).First(p => p.Split('/').Last().StartsWith("Coin") && p.EndsWith("(Clone)"));
+		Run("click PanelHint/Ok", "wait 2", "hover " + coin, "wait 15");
+		Assert.Equal(Text("tutorial_hnt_level1_hint3"), Hint());
+		foreach (var s in new[] { ("click TableClient2", "hint4"), ("click Biscuit(Clone)", "hint6"), ("click TableClient2", "hint11") })
+			Assert.Equal(Text("tutorial_hnt_level1_" + s.Item2), After(s.Item1, "wait 4"));
+		Assert.False(LevelLoopManager.I.CanEnd);
+		Run("wait 8");
+		Assert.Null(Hint());
+		Assert.True(Ended());
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void EachLevelsTutorialOpensWithItsFirstHintAndAllowsOnlyItsObject()
+	{
+		NewProfile();
+		(int level, string step, string allowed)[] levels = { (2, "wait 0", "TableClient1"), (3, "click TableClient1", "Soda"), (4, "click TableClient1", "IceCream"),
+			(5, "click TableClient1", "TableClient1"), (7, "wait 0", "TableClient1"), (9, "click TableClient1", "Decor1"), (14, "wait 0", "Firework"),
+			(18, "click TableClient1", "TableClient1"), (47, "click TableClient1", "TableClient1") };
+		foreach (var l in levels)
+		{
+			Play(l.level);
+			Assert.Equal(Text("tutorial_hnt_level" + l.level + "_hint1"), NextHint(l.step));
+			Assert.True(TutorialManager.I.TutorialButton.activeSelf);
+			// The firework hears neither the arrow nor the dimming (FireworkObject's Awake hides BaseObject's): no arrow, still clickable.
+			Assert.Equal(l.level != 14, TutorialManager.I.ArrowTutorial.activeSelf);
+			Assert.False(Allowed("Trashbin"));
+			Assert.True(Allowed(l.allowed), l.level + " " + l.allowed);
+		}
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void SkipOrClosingTheLastHintStopsTheTutorial()
+	{
+		NewProfile();
+		Play(2);
+		Run("click PanelHint/Skip", "wait 1");
+		Assert.Null(Hint());
+		Assert.True(Ended());
+		Play(3);
+		Assert.Equal(Text("tutorial_hnt_level3_hint1"), NextHint("click TableClient1"));
+		Run("wait 1", "click PanelHint/Close", "wait 1");
+		Assert.Null(Hint());
+		Assert.True(Ended());
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheTutorialButtonAsksThenTurnsTipsOffAndNoTutorialStartsAfter()
+	{
+		NewProfile();
+		Play(2);
+		Run("click TutorialButton", "wait 1", "click CommonPanel1/Close", "wait 1");
+		Assert.False(UserData.I.GetOffTips());
+		Assert.Equal(Text("tutorial_hnt_level2_hint1"), Hint());
+		Run("click TutorialButton", "wait 1", "click CommonPanel1/Ok", "wait 1");
+		Assert.True(UserData.I.GetOffTips());
+		Assert.Null(Hint());
+		Assert.True(Allowed("Trashbin"));
+		Play(3);
+		Run("click TableClient1", "wait 2");
+		Assert.Null(Hint());
+		Assert.False(TutorialManager.I.ArrowTutorial.activeSelf);
+		Assert.False(TutorialManager.I.TutorialButton.activeSelf);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheShopTutorialLeadsToBuyingTheOvenTrays()
+	{
+		NewProfile();
+		Pass(1);
+		Run("call TransitionManager.LoadLevel 2", "wait 5");
+		Assert.Equal(Text("tutorial_hnt_shop_hint1"), Hint());
+		Assert.Equal(Text("tutorial_hnt_shop_hint2"), After("wait 8"));
+		Assert.Contains("ShopUI/ButtonStart button(disabled)", Run("show"));
+		Assert.Equal(Text("tutorial_hnt_shop_hint3"), After("click PlateCakeOvenTrays", "wait 2"));
+		Run("click ButtonAcceptUpgrade", "wait 2");
+		Assert.Contains("ShopUI/Money text=\"5\"", Run("show"));
+		Assert.Null(Hint());
+		Assert.Contains("ShopUI/ButtonStart button", Run("show").Split('\n'));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheCollectionTutorialLeadsToBuyingTheFirstArtifact()
+	{
+		NewProfile();
+		Pass(7);
+		UserData.I.AddPiasters(100);
+		Run("call TransitionManager.LoadLevel 8", "wait 5");
+		Assert.Equal(Text("tutorial_hnt_artifactshop_hint1"), Hint());
+		Assert.Equal(Text("tutorial_hnt_artifactshop_hint2"), After("click Chest", "wait 8"));
+		Assert.Equal(Text("tutorial_hnt_artifactshop_hint3"), After("hover artifact1", "wait 1", "click artifact1", "wait 2"));
+		Run("click AcceptArtifactBuy", "wait 2");
+		Assert.NotEqual(-1, UserData.I.GetArtifact("speedwaiter"));
+		Assert.Contains("ShopUI/Piasters text=\"95\"", Run("show"));
+		Assert.Null(Hint());
+		Assert.Empty(Errors());
+	}
+}
