@@ -117,13 +117,6 @@ public static class Commands
 		throw new ArgumentException("no active object " + path);
 	}
 
-	static string PathOf(GameObject go)
-	{
-		var s = go.name;
-		for (var t = go.transform.parent; t != null; t = t.parent) s = t.name + "/" + s;
-		return s;
-	}
-
 	// ---- show
 	static void Show(StringBuilder o)
 	{

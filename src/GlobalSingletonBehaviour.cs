@@ -16,11 +16,6 @@ public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSinglet
         get { return instance; }
     }
 
-    public static bool Inited
-    {
-        get { return instance != null; }
-    }
-
     protected virtual void Awake()
     {
         if (instance != null && instance != this)

@@ -150,8 +150,13 @@ public class UserData : GlobalSingletonBehaviour<UserData>
                             name, Jin.Profiles.ProfilesManager.Instance.CreateProfile(name)));
 
             Jin.Profiles.ProfilesManager.Instance.SetCurrentProfile(name, false);
-            foreach (var a in Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(Application.streamingAssetsPath + "/Configs/Achievments.json")).Properties())
-                SaveAchievment(new Achievment(a.Name, a.Value["targets"].Select((t, i) => new AchievmentTarget(a.Name, (int)t, false, i + 1)).ToList(), new List<int>(), (bool)a.Value["single"]));
+            // A new profile gets each achievement's record (its targets and single) from the data file.
+            var records = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(Application.streamingAssetsPath + "/Configs/Achievments.json"));
+            foreach (var a in records.Properties())
+            {
+                var targets = a.Value["targets"].Select((t, i) => new AchievmentTarget(a.Name, (int)t, false, i + 1)).ToList();
+                SaveAchievment(new Achievment(a.Name, targets, new List<int>(), (bool)a.Value["single"]));
+            }
 
             Debug.Log(string.Format("Current profile is {0}",
                 Jin.Profiles.ProfilesManager.Instance.GetCurrentProfile(false).Name));

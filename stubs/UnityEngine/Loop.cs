@@ -174,7 +174,7 @@ namespace UnityEngine
             }
             catch (Exception e) { LogException(e); }
         }
-        internal static void SendMessage(GameObject go, string name, bool hasArg, object arg)
+        internal static void SendMessage(GameObject go, string name)
         {
             if (!go.activeInHierarchy) return;
             bool received = false;
@@ -185,7 +185,7 @@ namespace UnityEngine
                 if (m == null) continue;
                 received = true;
                 int n = m.GetParameters().Length;
-                try { m.Invoke(c, n == 0 ? null : new[] { arg }); }
+                try { m.Invoke(c, n == 0 ? null : new object[n]); }
                 catch (Exception e) { LogException(e); }
             }
             if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");

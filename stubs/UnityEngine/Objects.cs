@@ -59,7 +59,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -173,8 +172,7 @@ namespace UnityEngine
             foreach (var c in t.m_Children.ToArray()) Collect(c, includeInactive, list);
         }
 
-        public void SendMessage(string methodName) { EngineHost.SendMessage(this, methodName, false, null); }
-        public void SendMessage(string methodName, object value) { EngineHost.SendMessage(this, methodName, true, value); }
+        public void SendMessage(string methodName) { EngineHost.SendMessage(this, methodName); }
 
         /// <summary>The first active object with that name (the active scene and the kept ones).</summary>
         public static GameObject Find(string name)
