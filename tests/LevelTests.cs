@@ -201,4 +201,70 @@ public class LevelTests : GameTest
 		Assert.Null(UserData.I.GetLevelDump(4, true));
 		Assert.Equal(0, UserData.I.GetPiasters());
 	}
+
+	string Line(string path) => Run("show").Split('\n').FirstOrDefault(l => l.StartsWith(path + " ")) ?? "";
+
+	[Fact]
+	public void AWaitingClientsMoodFallsWithTime()
+	{
+		Enter(3);
+		Run("click LevelStartPanel/Continue", "wait 3");
+		var client = ClientManager.I.PublicClients[0].Client;
+		int mood = client.Mood;
+		string sprite = Line("Tables/TableClient1/Mood");
+		Run("wait 20");
+		Assert.Equal(mood - 2, client.Mood);
+		Assert.NotEqual(sprite, Line("Tables/TableClient1/Mood"));
+	}
+
+	[Fact]
+	public void TheChargedFireworkLiftsAllMoodsCountsItsTaskAndRecharges()
+	{
+		Enter(14);
+		Run("click LevelStartPanel/Continue", "wait 30");
+		var clients = ClientManager.I.PublicClients.Where(c => c.Client != null).Select(c => c.Client).ToArray();
+		Assert.True(clients.Length > 1);
+		Assert.All(clients, c => Assert.True(c.Mood < 9));
+		Assert.Contains("Task1 text=\"Fireworks: 0/1\"", Run("show"));
+		Run("click Firework(Clone)", "wait 8");
+		Assert.All(clients, c => Assert.True(c.Mood >= 8));
+		var shown = Run("show");
+		Assert.Contains("Task1 text=\"Fireworks: 1/1\"", shown);
+		Assert.DoesNotContain("Task1Done image-off", shown);
+		var bar = UnityEngine.Object.FindObjectOfType<FireworkHudBar>();
+		Assert.True(bar.Value < 30);
+		Run("wait 55");
+		Assert.Equal(bar.MaxValue, bar.Value);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheDogFetchesADroppedCoinAndTheMoneyRises()
+	{
+		Enter(11);
+		Run(Menu);
+		Run("click IceCream(Clone)", "wait 6", "click IceCreamTopping1(Clone)", "wait 6", "click TableClient1", "wait 6", "click TableClient1", "mouse 0 0", "wait 1");
+		int paid = LevelLoopManager.I.EarnedMoney;
+		Assert.NotEmpty(Coins());
+		Run("wait 10");
+		Assert.Empty(Coins());
+		Assert.True(LevelLoopManager.I.EarnedMoney > paid);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void MenusGivenInARowMakeACountedComboAndTheHudShowsTheTasks()
+	{
+		Enter(7);
+		Run("click LevelStartPanel/Continue", "wait 5", "click TableClient1", "click TableClient2", "wait 8");
+		var tasks = LevelTasksManager.I.Tasks;
+		Assert.False(tasks[0].Unlocked);
+		Assert.Contains("Task1Done image-off", Run("show"));
+		Run("click TableClient3", "wait 6");
+		Assert.True(tasks[0].Unlocked);
+		Assert.DoesNotContain("Task1Done image-off", Run("show"));
+		Assert.Contains("Task2 text=\"Happy guests: 0/5\"", Run("show"));
+		Run("click Biscuit(Clone)", "wait 3", "click TableClient1", "wait 6", "click TableClient1", "wait 10");
+		Assert.Contains("Task2 text=\"Happy guests: 1/5\"", Run("show"));
+	}
 }
