@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The tutorials with tips on, through the start's scenes: level 1's followed to its end, the first step of the other levels',
+// The tutorials with tips on, through the start's scenes: each level's followed hint by hint to its end,
 // stopping one (Skip, closing its hint, the tutorial button), and the shop's and the collection's.
 public class TutorialTests : GameTest
 {
@@ -15,7 +15,10 @@ public class TutorialTests : GameTest
 	static void Pass(int last) { for (int i = 1; i <= last; i++) UserData.I.SaveLevelDump(new LevelDump(i, LevelData.I.GetLevel(i).Goal)); }
 	// The level entered from its shop, its start panel closed.
 	void Play(int level) => Run("call TransitionManager.LoadLevel " + level, "wait 5", "click ButtonStart", "wait 5", "click LevelStartPanel/Continue", "wait 6");
-	bool Ended() => !TutorialManager.I.TutorialButton.activeSelf && Allowed("Trashbin") && LevelLoopManager.I.CanEnd;
+	// The stations free to click; tables and the firework never hear the dimming (their own Awake hides BaseObject's), trays take no clicks.
+	static string Free() => string.Join(",", EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>()).Where(b => b.Available && !(b is BaseClientObject || b is TableTray || b is FireworkObject)).Select(b => b.NameObject));
+	static bool Ended() { var l = LevelLoopManager.I; return !TutorialManager.I.TutorialButton.activeSelf && !TutorialManager.I.ArrowTutorial.activeSelf && l.CanEnd && l.TimerIsUnlock && l.OrderIsOpen && l.CanClientLeave && l.CanDropTakedInFly
+		&& EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>()).All(b => b.Available); }
 
 	[Fact]
 	public void Level1sTutorialFollowedHintByHintEndsAndFreesTheLevel()
@@ -41,25 +44,42 @@ public class TutorialTests : GameTest
 		Assert.Empty(Errors());
 	}
 
-	[Fact]
-	public void EachLevelsTutorialOpensWithItsFirstHintAndAllowsOnlyItsObject()
+	// Plays the level (the levels before it passed, for their upgrades; not level 1, whose passing starts the shop's tutorial) and
+	// follows its tutorial: after each step's commands (';'-separated) the hint open (its number, 0: none) with its arrow, and the
+	// stations free to click; then it has ended.
+	void Follow(int level, params (string step, int hint, string free)[] steps)
 	{
 		NewProfile();
-		(int level, string step, string allowed)[] levels = { (2, "wait 0", "TableClient1"), (3, "click TableClient1", "Soda"), (4, "click TableClient1", "IceCream"),
-			(5, "click TableClient1", "TableClient1"), (7, "wait 0", "TableClient1"), (9, "click TableClient1", "Decor1"), (14, "wait 0", "Firework"),
-			(18, "click TableClient1", "TableClient1"), (47, "click TableClient1", "TableClient1") };
-		foreach (var l in levels)
+		if (level > 2) Pass(level - 1);
+		Play(level);
+		foreach (var s in steps)
 		{
-			Play(l.level);
-			Assert.Equal(Text("tutorial_hnt_level" + l.level + "_hint1"), NextHint(l.step));
-			Assert.True(TutorialManager.I.TutorialButton.activeSelf);
-			// The firework hears neither the arrow nor the dimming (FireworkObject's Awake hides BaseObject's): no arrow, still clickable.
-			Assert.Equal(l.level != 14, TutorialManager.I.ArrowTutorial.activeSelf);
-			Assert.False(Allowed("Trashbin"));
-			Assert.True(Allowed(l.allowed), l.level + " " + l.allowed);
+			Assert.Equal(s.hint == 0 ? null : Text("tutorial_hnt_level" + level + "_hint" + s.hint), After(s.step.Split(';')));
+			Assert.Equal(s.hint != 0 && level != 14, TutorialManager.I.ArrowTutorial.activeSelf);
+			if (s.free != null) Assert.Equal(s.free, Free());
 		}
+		Assert.False(GameObject.Find("TutorialImplement" + level.ToString("00")).GetComponent<TutorialImplementation>().IsWork);
+		Assert.True(Ended());
 		Assert.Empty(Errors());
 	}
+
+	[Fact] public void Level2sTutorialBakesToppingsServesThenShowsTheTrashbin() => Follow(2, ("wait 0", 1, ""), ("click TableClient1;wait 8", 2, "CakeOven1"),
+		("click CakeOven1(Clone);wait 14", 3, "CakeOven1,CakeOvenTray01"), ("click CakeOvenTray01;wait 4", 4, "CakeOven1,CakeOvenTray01,ShortcakeTopping1"),
+		("click ShortcakeTopping1(Clone);wait 8", 7, "CakeOvenTray01,ShortcakeTopping1"), ("click ShortcakeTopping1(Clone);wait 4", 5, "CakeOvenTray01"),
+		("click TableClient1;wait 4", 6, "CakeOvenTray01,Trashbin"), ("wait 8", 0, null));
+	[Fact] public void Level3sTutorialPointsAtTheSodaThenEnds() => Follow(3, ("click TableClient1;wait 8", 1, "Soda"), ("wait 8", 0, null));
+	[Fact] public void Level4sTutorialPointsAtTheIceCreamThenEnds() => Follow(4, ("click TableClient1;wait 8", 1, "IceCream"), ("wait 8", 0, null));
+	[Fact] public void Level5sTutorialLeadsThroughIceCreamAndToppingToServing() => Follow(5, ("click TableClient1;wait 5", 1, ""), ("wait 4", 2, "IceCream"),
+		("click IceCream(Clone);wait 3", 3, "IceCreamTopping1"), ("click IceCreamTopping1(Clone);wait 3", 4, "IceCreamTopping1"), ("click TableClient1;wait 3", 0, null));
+	[Fact] public void Level7sTutorialServesThreeGuestsBiscuitsThenShowsTheArtifacts() => Follow(7, ("wait 0", 1, ""),
+		("click TableClient1;click TableClient2;click TableClient3;wait 4", 2, ""), ("wait 4", 3, "Biscuit"),
+		("click Biscuit(Clone);click Biscuit(Clone);wait 3;click TableClient1;click TableClient2;wait 5;click Biscuit(Clone);wait 3;click TableClient3;wait 5", 7, "Biscuit"),
+		("wait 8", 0, null));
+	[Fact] public void Level9sTutorialPointsAtTheDecorThenEnds() => Follow(9, ("click TableClient1;wait 8", 1, "Decor1"), ("wait 8", 0, null));
+	// The firework hears neither the arrow nor the dimming (FireworkObject's Awake hides BaseObject's): no arrow, still clickable.
+	[Fact] public void Level14sTutorialShowsTheFireworkHintThenEnds() => Follow(14, ("wait 0", 1, ""), ("wait 8", 0, null));
+	[Fact] public void Level18sTutorialPointsAtTheGuestsTableThenEnds() => Follow(18, ("click TableClient1;wait 6", 1, ""), ("wait 4", 0, null));
+	[Fact] public void Level47sTutorialPointsAtTheTableThenEnds() => Follow(47, ("click TableClient1;wait 5", 1, ""), ("wait 4", 0, null));
 
 	[Fact]
 	public void SkipOrClosingTheLastHintStopsTheTutorial()
