@@ -70,8 +70,8 @@ namespace UnityEngine
         /// <summary>Whether Resources holds art (a blank placeholder) under a path; set by the host.</summary>
         public static Func<string, bool> ArtExists = path => true;
 
-        public static void PressMouse(int button) { s_MouseDown[button] = true; s_MouseHeld[button] = true; }
-        public static void ReleaseMouse(int button) { s_MouseUp[button] = true; s_MouseHeld[button] = false; }
+        public static void PressMouse(int button) { s_MouseDown[button] = true; }
+        public static void ReleaseMouse(int button) { s_MouseUp[button] = true; }
         /// <summary>A mouse "key" is a click of that button: down and up in the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
@@ -128,7 +128,7 @@ namespace UnityEngine
             s_Prefabs.Clear(); s_Placeholders.Clear(); Log.Clear();
             s_Time = 0; s_Frame = 0; s_Suspend = 0; s_PendingScene = -1;
             s_ActiveScene = new Scene("", -1);
-            Array.Clear(s_MouseDown, 0, 3); Array.Clear(s_MouseUp, 0, 3); Array.Clear(s_MouseHeld, 0, 3); s_KeysDown.Clear();
+            Array.Clear(s_MouseDown, 0, 3); Array.Clear(s_MouseUp, 0, 3); s_KeysDown.Clear();
             MousePosition = Vector3.zero; QuitRequested = false;
             UnityEngine.EventSystems.EventSystem.current = null;
         }
@@ -140,7 +140,7 @@ namespace UnityEngine
         internal static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
         internal static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
-        internal static readonly bool[] s_MouseDown = new bool[3], s_MouseUp = new bool[3], s_MouseHeld = new bool[3];
+        internal static readonly bool[] s_MouseDown = new bool[3], s_MouseUp = new bool[3];
         internal static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         internal static double s_Time;
         internal static int s_Frame, s_Suspend, s_PendingScene = -1;

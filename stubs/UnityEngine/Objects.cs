@@ -43,8 +43,6 @@ namespace UnityEngine
         {
             foreach (var c in EngineHost.s_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject.InWorld && c.m_GameObject.activeInHierarchy) return c;
-            if (typeof(GameObject).IsAssignableFrom(type))
-                foreach (var g in EngineHost.s_Objects) if (g.InWorld && g.activeInHierarchy) return g;
             return null;
         }
     }
@@ -58,7 +56,7 @@ namespace UnityEngine
         internal override void SetName(string value) { m_GameObject.m_Name = value; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName) { EngineHost.SendMessage(m_GameObject, methodName); }
     }
 
     public class Behaviour : Component
@@ -171,8 +169,6 @@ namespace UnityEngine
             list.AddRange(t.m_GameObject.m_Components.OfType<T>());
             foreach (var c in t.m_Children.ToArray()) Collect(c, includeInactive, list);
         }
-
-        public void SendMessage(string methodName) { EngineHost.SendMessage(this, methodName); }
 
         /// <summary>The first active object with that name (the active scene and the kept ones).</summary>
         public static GameObject Find(string name)

@@ -47,14 +47,12 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
         public static Resolution[] resolutions
         {
             get { return new[] { new Resolution { width = 1024, height = 768 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } }; }
         }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { height = h; }
     }
 
     public class Sprite : Object
@@ -86,7 +84,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
         public static bool GetMouseButtonDown(int button) { return EngineHost.s_MouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return EngineHost.s_MouseUp[button]; }
-        public static bool GetMouseButton(int button) { return EngineHost.s_MouseHeld[button]; }
         public static bool GetKeyDown(KeyCode key)
         {
             return key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? EngineHost.s_MouseDown[key - KeyCode.Mouse0] : EngineHost.s_KeysDown.Contains(key);
@@ -97,10 +94,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         Mouse0 = 323, Mouse1, Mouse2
     }
 }

@@ -4,19 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
-    public class TrailRenderer : Renderer
+    public class TrailRenderer : Component
     {
         public void Clear() { }
     }
@@ -24,10 +20,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         internal MinMaxCurve m_StartLifetime = 5f;
-        [NonSerialized] bool m_Playing;
-        public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
+        public void Play() { }
+        public void Stop() { }
         public MainModule main { get { return new MainModule(this); } }
 
         public struct MainModule
@@ -49,16 +43,15 @@ namespace UnityEngine
     {
         /// <summary>How long (game time) a state entered by a parameter change, a trigger or Rebind lasts.</summary>
         internal const float StateTime = 0.5f;
-        [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         [NonSerialized] float m_StateUntil = -1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        void Set(string name, object value) { m_Parameters[name] = value; m_StateUntil = Time.time + StateTime; }
-        public void SetTrigger(string name) { Set(name, true); }
-        public void SetBool(string name, bool value) { Set(name, value); }
-        public void SetInteger(string name, int value) { Set(name, value); }
-        public void SetFloat(string name, float value) { Set(name, value); }
-        public void Rebind() { m_Parameters.Clear(); m_StateUntil = Time.time + StateTime; }
+        void Set() { m_StateUntil = Time.time + StateTime; }
+        public void SetTrigger(string name) { Set(); }
+        public void SetBool(string name, bool value) { Set(); }
+        public void SetInteger(string name, int value) { Set(); }
+        public void SetFloat(string name, float value) { Set(); }
+        public void Rebind() { Set(); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(Time.time < m_StateUntil); }
     }
 
@@ -81,7 +74,7 @@ namespace UnityEngine
         public float speed = 1f;
     }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum PlayMode { StopAll = 4 }
 
     /// <summary>Legacy Animation: a played clip counts as playing for a short fixed time.</summary>
     public class Animation : Behaviour
@@ -117,7 +110,7 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Ray ScreenPointToRay(Vector3 pos) { return new Ray(new Vector3(pos.x, pos.y, transform.position.z), Vector3.forward); }
+        public Ray ScreenPointToRay(Vector3 pos) { return new Ray(new Vector3(pos.x, pos.y, transform.position.z)); }
     }
 
     public struct RaycastHit

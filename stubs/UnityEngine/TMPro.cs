@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Text : MaskableGraphic
+    public class TMP_Text : Graphic
     {
         public string text { get; set; } = "";
     }
@@ -19,7 +19,6 @@ namespace TMPro
         string m_Text = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public string text { get { return m_Text; } set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); } }
-        [NonSerialized] internal bool m_Focused;
-        public void ActivateInputField() { m_Focused = true; }
+        public void ActivateInputField() { }
     }
 }

@@ -7,16 +7,14 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float m_FillAmount = 1f;
         public Sprite sprite { get; set; }
@@ -26,7 +24,7 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
     }
@@ -53,7 +51,7 @@ namespace UnityEngine.UI
         public float value { get { return m_Value; } set { value = Mathf.Clamp01(value); if (m_Value == value) return; m_Value = value; onValueChanged.Invoke(value); } }
     }
 
-    public class GraphicRaycaster : UIBehaviour
+    public class GraphicRaycaster : MonoBehaviour
     {
         /// <summary>The live Graphics under this canvas with raycastTarget whose rect holds the point; depth = drawing order, topmost first.</summary>
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
