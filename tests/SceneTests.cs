@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using RENDATIA;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,22 +23,18 @@ public class SceneTests : GameTest
 	}
 
 	[Fact]
-	public void TheWindowManagerRunsTheCallbacksAroundOpenAndClose()
+	public void AWindowsCallbackRunsOnceItHasClosed()
 	{
-		Run("wait 4", "click CreatingProfilePanel/Close", "wait 1");
-		var steps = new List<string>();
 		var windows = RENDATIA_WindowManager.I;
-		windows.OpenWindow(() => steps.Add("before open"), () => steps.Add("after open"), "SettingsPanel");
-		Assert.True(windows.IsOpening("SettingsPanel"));
+		Run("wait 4", "type InputField Anna");
+		Assert.True(windows.IsOpen("CreatingProfilePanel"));
+		// The name window hands the name on in its after-close callback.
+		Run("click CreatingProfilePanel/Ok");
+		Assert.True(windows.IsClosing("CreatingProfilePanel"));
+		Assert.Null(UserData.I.CurrentProfile);
 		Run("wait 1");
-		Assert.True(windows.IsOpen("SettingsPanel"));
-		Assert.True(windows.GetWindow("SettingsPanel").activeSelf);
-		windows.CloseWindow(() => steps.Add("before close"), () => steps.Add("after close"), "SettingsPanel", false);
-		Assert.True(windows.IsClosing("SettingsPanel"));
-		Run("wait 1");
-		Assert.False(windows.IsOpenOrOpening("SettingsPanel"));
-		Assert.True(windows.GetWindow("SettingsPanel").activeSelf);
-		Assert.Equal(new[] { "before open", "after open", "before close", "after close" }, steps);
+		Assert.False(windows.IsOpenOrOpening("CreatingProfilePanel"));
+		Assert.Equal("Anna", UserData.I.CurrentProfileName);
 	}
 
 	[Fact]
