@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using RENDATIA;
 using Cyvatix;
 using Cyvatix.Core;
-using Cyvatix.AnimatedUI;
 using Cyvatix.Audio;
 
 namespace Minigame {
