@@ -1,4 +1,5 @@
 using System;
+using Cyvatix.Audio;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -50,6 +51,14 @@ public static class Game
 		{
 			if (LevelData.I == null && UserData.I.CurrentProfile != null) new GameObject("LevelData").AddComponent<LevelData>();
 		};
+		// The saved volumes and mute reach the audio manager now and whenever Settings changes them.
+		var audio = AudioManager.Instance;
+		audio.SetVolume(AudioManager.TypesAudioSource.Sfx, UserData.I.GetVolumeSounds());
+		audio.SetVolume(AudioManager.TypesAudioSource.Music, UserData.I.GetVolumeMusic());
+		audio.Mute = UserData.I.GetMuteAudio();
+		UserData.I.OnVolumeSoundsChanged += volume => audio.SetVolume(AudioManager.TypesAudioSource.Sfx, volume);
+		UserData.I.OnVolumeMusicChanged += volume => audio.SetVolume(AudioManager.TypesAudioSource.Music, volume);
+		UserData.I.OnMuteAudioChanged += mute => audio.Mute = mute;
 		SceneManager.LoadScene("Menu");
 		EngineHost.Frame();
 	}

@@ -382,13 +382,14 @@ public class BaseClientObject: BaseObject
     /// <summary>
     /// Prices come from config keys per ingredient class; for example a cake with two base layers
     /// and one decor costs 2 × "cake" + 1 × "cakeDecor". Other product types use their type name in
-    /// lower case as the key.
+    /// lower case as the key. The upgrade's extra cost of each served product is added on top.
     /// </summary>
     protected virtual int GetOrderCost()
     {
         int price = 0;
         foreach (ClientOrder completedOrder in completedOrders)
         {
+            price += completedOrder.AdditionalCost;
             if (completedOrder.Product.Type == ProductTypes.Cake)
             {
                 foreach (CakeIngredientTypes ing in completedOrder.Product.Ingredients)

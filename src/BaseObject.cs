@@ -73,7 +73,7 @@ public class BaseObject : MonoBehaviour, IInteractiveObject, IPointerDownHandler
         }
     }
 
-    private void Awake()
+    protected void Awake()
     {
         NotificationCenter.DefaultCenter().AddObserver(this, "SetActiveAllObjects");
         NotificationCenter.DefaultCenter().AddObserver(this, "TurnOffObject");

@@ -9,6 +9,11 @@ public class ClientOrder{
     /// </summary>
     [JsonIgnore]
     public bool IsActual;
+    /// <summary>
+    /// Not serialized. The upgrade's extra cost of the product that was served for this order.
+    /// </summary>
+    [JsonIgnore]
+    public int AdditionalCost;
 
 	public ClientOrder(Product product){
         this.Product = product;

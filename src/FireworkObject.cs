@@ -86,7 +86,7 @@ public class FireworkObject : BaseObject
 			// is full.
 			this.value = Mathf.Clamp(value, 0, MaxValue);
 
-			if (this.value > MaxValue)
+			if (this.value >= MaxValue)
 			{
 				if (!alreadyFilled)
 				{
@@ -113,6 +113,7 @@ public class FireworkObject : BaseObject
 
 	protected void Awake()
 	{
+		base.Awake();
 		// Shop scenes show the station without any charging logic.
 		if (GlobalSingletonBehaviour<TransitionManager>.I.IsShop())
 		{

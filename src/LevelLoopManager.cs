@@ -92,7 +92,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
             if (value >= Level.Goal && value < Level.Expert && !sfxGoalPlayed)
             {
                 SingletonGlobal<AudioManager>.Instance.PlaySound(
-                    GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_expert"),
+                    GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_goal"),
                     AudioManager.TypesAudioSource.Sfx, false);
                 sfxGoalPlayed = true;
             }
@@ -100,7 +100,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
             if (value >= Level.Expert && !sfxExpertPlayed)
             {
                 SingletonGlobal<AudioManager>.Instance.PlaySound(
-                    GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_goal"),
+                    GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_expert"),
                     AudioManager.TypesAudioSource.Sfx, false);
                 sfxExpertPlayed = true;
             }

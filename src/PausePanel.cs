@@ -47,7 +47,7 @@ public class PausePanel : MonoBehaviour
 
         // The timer is unpaused before loading so the next scene does not start paused.
         LocalSingletonBehaviour<GameTimer>.I.IsPause = false;
-        GlobalSingletonBehaviour<TransitionManager>.I.LoadLevel(LocalSingletonBehaviour<LevelLoopManager>.I.Level.Number, true, true, true);
+        GlobalSingletonBehaviour<TransitionManager>.I.LoadLevel(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentLevel(), true, true, true);
     }
     /// <summary>
     /// On cancel, only the subscriptions are undone; the game stays paused.

@@ -132,8 +132,10 @@ public class TableClientObject : BaseClientObject
                     yield break;
                 }
 
-                if (tableTray.TakeProduct(Client.Orders[0].Product) != null)
+                Product served = tableTray.TakeProduct(Client.Orders[0].Product);
+                if (served != null)
                 {
+                    Client.Orders[0].AdditionalCost = served.AdditionalCost;
                     // Notifications go out before CompleteFirstOrder so Orders[0] is still the
                     // completed order.
                     NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderCompleted", Client.Orders[0]);

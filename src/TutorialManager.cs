@@ -184,8 +184,8 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     /// </summary>
     public void TurnOffTutorials()
     {
-        // Subscribes fresh handlers on every call; repeated calls on the same pooled window would
-        // run the callbacks several times.
+        // Subscribes fresh handlers on every call; each callback removes both, so the shared window
+        // runs only its next caller's handlers.
         var window = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
         window.OnOk += CallbackTurnOffTutorialsAccept;
         window.OnClose += CallbackTurnOffTutorialsRefuse;
@@ -200,6 +200,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     /// </summary>
     private void CallbackTurnOffTutorialsAccept()
     {
+        var window = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
+        window.OnOk -= CallbackTurnOffTutorialsAccept;
+        window.OnClose -= CallbackTurnOffTutorialsRefuse;
         LocalSingletonBehaviour<GameTimer>.I.IsPause = false;
         StopTutorialsImplementation();
         // The choice is persisted only after the running tutorials are stopped.
@@ -211,6 +214,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     /// </summary>
     private void CallbackTurnOffTutorialsRefuse()
     {
+        var window = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
+        window.OnOk -= CallbackTurnOffTutorialsAccept;
+        window.OnClose -= CallbackTurnOffTutorialsRefuse;
         LocalSingletonBehaviour<GameTimer>.I.IsPause = false;
     }
     /// <summary>

@@ -884,12 +884,12 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 
     public float GetVolumeSounds()
     {
-        return Jin.Profiles.ProfilesManager.Instance.Settings.GetValue<float>("volumeSounds");
+        return Jin.Profiles.ProfilesManager.Instance.Settings.GetValue<float>("volumeSounds", 1f);
     }
 
     public float GetVolumeMusic()
     {
-        return Jin.Profiles.ProfilesManager.Instance.Settings.GetValue<float>("volumeMusic");
+        return Jin.Profiles.ProfilesManager.Instance.Settings.GetValue<float>("volumeMusic", 1f);
     }
 
     public bool GetFullscreen()

@@ -73,6 +73,21 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void TheToppingUpgradesExtraCostIsAddedToTheCakesPayment()
+	{
+		foreach (var (upgrade, paid) in new[] { (1, 45), (2, 47) })
+		{
+			Run("call UserData.AddAndSetProfile Anna");
+			UserData.I.SaveUpgrade(1, "ShortcakeTopping1", upgrade);
+			Enter(9);
+			Run(Menu);
+			Run("click CakeOven1(Clone)", "wait 10", "click CakeOvenTray01", "wait 3", "click ShortcakeTopping1(Clone)", "wait 8",
+				"click ShortcakeTopping1(Clone)", "wait 3", "click Decor1(Clone)", "wait 3", "click TableClient1", "wait 6", "click TableClient1", "wait 2");
+			Assert.Equal(paid, LevelLoopManager.I.EarnedMoney);
+		}
+	}
+
+	[Fact]
 	public void AnIceCreamWithItsToppingIsServed()
 	{
 		Enter(5);
@@ -124,6 +139,20 @@ public class LevelTests : GameTest
 		Assert.True(LevelLoopManager.I.Time > t);
 		Run("click ButtonPause", "wait 1", "click PausePanel/Restart", "wait 1", "click CommonPanel1/Ok", "wait 5");
 		Assert.Equal("World01_Shop", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void ReachingTheGoalThenExpertPlaysEachOwnSoundOnce()
+	{
+		Enter(3);
+		Run("click LevelStartPanel/Continue", "wait 1");
+		string[] Sounds() => UnityEngine.EngineHost.Log.Where(l => l.Contains("sfx complete_")).Select(l => l.Split(' ')[3]).ToArray();
+		LevelLoopManager.I.EarnedMoney = 50;
+		LevelLoopManager.I.EarnedMoney = 60;
+		Assert.Equal(new[] { "complete_goal" }, Sounds());
+		LevelLoopManager.I.EarnedMoney = 105;
+		LevelLoopManager.I.EarnedMoney = 110;
+		Assert.Equal(new[] { "complete_goal", "complete_expert" }, Sounds());
 	}
 
 	[Fact]
@@ -218,10 +247,12 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void TheChargedFireworkLiftsAllMoodsCountsItsTaskAndRecharges()
+	public void TheChargedFireworkLiftsAllMoodsCountsItsTaskAndRechargesWithItsReadySound()
 	{
 		Enter(14);
+		int Ready() => UnityEngine.EngineHost.Log.Count(l => l.Contains("sfx firework_ready"));
 		Run("click LevelStartPanel/Continue", "wait 30");
+		Assert.Equal(1, Ready());
 		var clients = ClientManager.I.PublicClients.Where(c => c.Client != null).Select(c => c.Client).ToArray();
 		Assert.True(clients.Length > 1);
 		Assert.All(clients, c => Assert.True(c.Mood < 9));
@@ -235,6 +266,7 @@ public class LevelTests : GameTest
 		Assert.True(bar.Value < 30);
 		Run("wait 55");
 		Assert.Equal(bar.MaxValue, bar.Value);
+		Assert.Equal(2, Ready());
 		Assert.Empty(Errors());
 	}
 

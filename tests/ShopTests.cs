@@ -108,6 +108,17 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void RestartFromThePauseMenuReloadsTheSameLevelsShop()
+	{
+		Shop();
+		var starter = LevelShopStarter.I;
+		Run("click ButtonPause", "wait 1", "click PausePanel/Restart", "wait 1", "click CommonPanel1/Ok", "wait 5");
+		Assert.Empty(Errors());
+		Assert.NotSame(starter, LevelShopStarter.I);
+		Assert.Equal(3, LevelShopStarter.I.Level.Number);
+	}
+
+	[Fact]
 	public void StartPlaysTheLevelWithTheBoughtUpgrade()
 	{
 		Shop();

@@ -15,8 +15,8 @@ public class TutorialTests : GameTest
 	static void Pass(int last) { for (int i = 1; i <= last; i++) UserData.I.SaveLevelDump(new LevelDump(i, LevelData.I.GetLevel(i).Goal)); }
 	// The level entered from its shop, its start panel closed.
 	void Play(int level) => Run("call TransitionManager.LoadLevel " + level, "wait 5", "click ButtonStart", "wait 5", "click LevelStartPanel/Continue", "wait 6");
-	// The stations free to click; tables and the firework never hear the dimming (their own Awake hides BaseObject's), trays take no clicks.
-	static string Free() => string.Join(",", EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>()).Where(b => b.Available && !(b is BaseClientObject || b is TableTray || b is FireworkObject)).Select(b => b.NameObject));
+	// The stations free to click; tables never hear the dimming (their own Awake hides BaseObject's), trays take no clicks.
+	static string Free() => string.Join(",", EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>()).Where(b => b.Available && !(b is BaseClientObject || b is TableTray)).Select(b => b.NameObject));
 	static bool Ended() { var l = LevelLoopManager.I; return !TutorialManager.I.TutorialButton.activeSelf && !TutorialManager.I.ArrowTutorial.activeSelf && l.CanEnd && l.TimerIsUnlock && l.OrderIsOpen && l.CanClientLeave && l.CanDropTakedInFly
 		&& EngineHost.RootObjects().SelectMany(r => r.GetComponentsInChildren<BaseObject>()).All(b => b.Available); }
 
@@ -55,7 +55,7 @@ public class TutorialTests : GameTest
 		foreach (var s in steps)
 		{
 			Assert.Equal(s.hint == 0 ? null : Text("tutorial_hnt_level" + level + "_hint" + s.hint), After(s.step.Split(';')));
-			Assert.Equal(s.hint != 0 && level != 14, TutorialManager.I.ArrowTutorial.activeSelf);
+			Assert.Equal(s.hint != 0, TutorialManager.I.ArrowTutorial.activeSelf);
 			if (s.free != null) Assert.Equal(s.free, Free());
 		}
 		Assert.False(GameObject.Find("TutorialImplement" + level.ToString("00")).GetComponent<TutorialImplementation>().IsWork);
@@ -76,7 +76,6 @@ public class TutorialTests : GameTest
 		("click Biscuit(Clone);click Biscuit(Clone);wait 3;click TableClient1;click TableClient2;wait 5;click Biscuit(Clone);wait 3;click TableClient3;wait 5", 7, "Biscuit"),
 		("wait 8", 0, null));
 	[Fact] public void Level9sTutorialPointsAtTheDecorThenEnds() => Follow(9, ("click TableClient1;wait 8", 1, "Decor1"), ("wait 8", 0, null));
-	// The firework hears neither the arrow nor the dimming (FireworkObject's Awake hides BaseObject's): no arrow, still clickable.
 	[Fact] public void Level14sTutorialShowsTheFireworkHintThenEnds() => Follow(14, ("wait 0", 1, ""), ("wait 8", 0, null));
 	[Fact] public void Level18sTutorialPointsAtTheGuestsTableThenEnds() => Follow(18, ("click TableClient1;wait 6", 1, ""), ("wait 4", 0, null));
 	[Fact] public void Level47sTutorialPointsAtTheTableThenEnds() => Follow(47, ("click TableClient1;wait 5", 1, ""), ("wait 4", 0, null));
@@ -115,6 +114,19 @@ public class TutorialTests : GameTest
 		Assert.False(TutorialManager.I.ArrowTutorial.activeSelf);
 		Assert.False(TutorialManager.I.TutorialButton.activeSelf);
 		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void RefusingToTurnTipsOffLeavesThePauseMenusDialogToItsOwnWork()
+	{
+		NewProfile();
+		Play(3);
+		Run("click TutorialButton", "wait 1", "click CommonPanel1/Close", "wait 1", "click ButtonPause", "wait 1", "click PausePanel/Map", "wait 1", "click CommonPanel1/Close", "wait 1");
+		Assert.Contains("PausePanel=Open", Run("show"));
+		Assert.True(GameTimer.I.IsPause);
+		Run("click PausePanel/Map", "wait 1", "click CommonPanel1/Ok", "wait 5");
+		Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.False(UserData.I.GetOffTips());
 	}
 
 	[Fact]

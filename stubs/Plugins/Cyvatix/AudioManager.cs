@@ -1,4 +1,5 @@
-// Working replacement for the Cyvatix library: AudioManager, which keeps and logs the sounds it plays (no audio device).
+// Working replacement for the Cyvatix library: AudioManager, which keeps and logs the sounds it plays with the volume of
+// their source type, or as muted (no audio device).
 using System.Collections.Generic;
 using Cyvatix.Core;
 using UnityEngine;
@@ -11,12 +12,21 @@ namespace Cyvatix.Audio
 
         // Looping sounds by clip name until stopped; a one-shot sound ends at once.
         private readonly Dictionary<string, TypesAudioSource> playing = new Dictionary<string, TypesAudioSource>();
+        private readonly Dictionary<TypesAudioSource, float> volumes = new Dictionary<TypesAudioSource, float> { { TypesAudioSource.Sfx, 1f }, { TypesAudioSource.Music, 1f } };
+
+        public bool Mute;
+
+        public void SetVolume(TypesAudioSource type, float volume)
+        {
+            volumes[type] = volume;
+        }
 
         public void PlaySound(AudioClip clip, TypesAudioSource type = TypesAudioSource.Sfx, bool loop = false)
         {
             if (loop)
                 playing[clip.name] = type;
-            Debug.Log(string.Format("Audio: play {0} {1}{2}", type.ToString().ToLower(), ShortName(clip), loop ? " (loop)" : ""));
+            Debug.Log(string.Format("Audio: play {0} {1}{2} {3}", type.ToString().ToLower(), ShortName(clip), loop ? " (loop)" : "",
+                Mute ? "muted" : "volume " + volumes[type]));
         }
 
         public void StopSound(AudioClip clip, float fade)
