@@ -183,8 +183,8 @@ public class BaseObject : MonoBehaviour, IInteractiveObject, IPointerDownHandler
             else
             {
                 CheckmarkParent.transform.GetChild(i).transform.position = checkmarkPoint.transform.position + Vector3.right * (i * sizeCheckmark) * CHECKMARK_OFFSET_X;
+                CheckmarkParent.transform.GetChild(i).transform.position += Vector3.up * CHECKMARK_OFFSET_Y;
             }
-            CheckmarkParent.transform.GetChild(i).transform.position += Vector3.up * CHECKMARK_OFFSET_Y;
             CheckmarkParent.transform.GetChild(i).transform.localPosition += Vector3.up * (i) * 0.01f + Vector3.up * CHECKMARK_OFFSET_Y;
         }
     }

@@ -531,7 +531,7 @@ public class Cake : Product
         {
             if (ing == (CakeIngredientTypes)Ingredients[i])
             {
-                if (shortcakeFound < offset)
+                if (shortcakeFound++ < offset)
                     continue;
 
                 if (Ingredients.Count > i + 1)

@@ -51,14 +51,14 @@ public class CakeFactory : LocalSingletonBehaviour<CakeFactory>
             else if (Cake.IsTopping((CakeIngredientTypes)cake.Ingredients[i]))
             {
                 // attach the topping part
-                toppingRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetCakeIngredient((CakeIngredientTypes)cake.Ingredients[i], cake.GetFirstShortcakeType(i), GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld()),
+                toppingRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetCakeIngredient((CakeIngredientTypes)cake.Ingredients[i], cake.GetFirstShortcakeType(i), world),
                     shortcakeRenderer.transform, KBCakeMath.Math.MultiplyVectors(new Vector3(1, 1, 0.9f), Cake.GetToppingOffset((CakeIngredientTypes)cake.Ingredients[i], cake.GetFirstShortcakeType(i))), 1f);
                 toppingRenderer.gameObject.name = ((CakeIngredientTypes)cake.Ingredients[i]).ToString();
             }
             else if (Cake.IsDecor((CakeIngredientTypes)cake.Ingredients[i]))
             {
                 // attach the decor part
-                decorRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetCakeIngredient((CakeIngredientTypes)cake.Ingredients[i], GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct(cake.Ingredients[i].ToString().ToLower())),
+                decorRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetCakeIngredient((CakeIngredientTypes)cake.Ingredients[i], world, LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct(cake.Ingredients[i].ToString().ToLower())),
                     shortcakeRenderer.transform, KBCakeMath.Math.MultiplyVectors(new Vector3(1, 1, 0.9f), Cake.GetDecorOffset((CakeIngredientTypes)cake.Ingredients[i], cake.GetFirstShortcakeType(i))), 1f);
                 decorRenderer.gameObject.name = ((CakeIngredientTypes)cake.Ingredients[i]).ToString();
             }

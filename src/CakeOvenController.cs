@@ -75,6 +75,7 @@ public class CakeOvenController : MonoBehaviour
 
         foreach (var tray in cakeTrays)
         {
+            tray.OnEmpty -= TrayObject_OnEmpty;
             tray.OnEmpty += TrayObject_OnEmpty;
         }
     }
@@ -188,10 +189,13 @@ public class CakeOvenController : MonoBehaviour
                     yield return null;
                 }
 
-                // Cooking finishes before index 0 is removed, so RemoveLastOrder cannot drop the
-                // running order.
-                yield return order[0].Cooking();
-                order.RemoveAt(0);
+                // The wait may end with the queue emptied by RemoveFromOrder. Cooking finishes
+                // before index 0 is removed, so RemoveLastOrder cannot drop the running order.
+                if (order.Count > 0)
+                {
+                    yield return order[0].Cooking();
+                    order.RemoveAt(0);
+                }
             }
             yield return null;
         }

@@ -43,8 +43,8 @@ public class CakeToppingController : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
 
         var countChilds = 0;
-        // Visits at least 4 children, so fewer than 4 children throws.
-        for (int i = 0; i < Mathf.Max(transform.childCount, 4); i++)
+        // Visits at most the first 4 children.
+        for (int i = 0; i < Mathf.Min(transform.childCount, 4); i++)
         {
             if (transform.GetChild(i).childCount > 0 && transform.GetChild(i).GetChild(0).gameObject.activeSelf)
             {

@@ -68,8 +68,8 @@ public class DogSpriteController : MonoBehaviour
     {
         dir.x = agent.transform.position.x - lastPosition.x;
         dir.z = agent.transform.position.z - lastPosition.z;
-        // The per-frame delta is divided by its largest component only when that exceeds 1, so
-        // small steps stay small: a delta of (0.3, 0, -0.05) stays as is and gives dirX 1, dirZ 0.
+        // The per-frame delta is divided by its largest component: a delta of (0.3, 0, -0.05)
+        // gives (1, 0, -0.17), so dirX 1, dirZ 0.
         dir = FixedNormalized(dir);
 
         dirX = 0;
@@ -121,8 +121,8 @@ public class DogSpriteController : MonoBehaviour
 
     private float GetMaxValueOfVector3(Vector3 vec)
     {
-        // The clamp to at least 1 means vectors with no component above 1 are never scaled up.
-        return Mathf.Clamp(Mathf.Max(Mathf.Abs(vec.x), Mathf.Abs(vec.y), Mathf.Abs(vec.z)), 1, float.MaxValue);
+        // A zero vector gives 0, and the division by it is turned to 0 in FixedNormalized.
+        return Mathf.Clamp(Mathf.Max(Mathf.Abs(vec.x), Mathf.Abs(vec.y), Mathf.Abs(vec.z)), 0, float.MaxValue);
     }
 
     private Vector3 FixedNormalized(Vector3 vector)

@@ -22,16 +22,15 @@ public class IceCreamFactory : LocalSingletonBehaviour<IceCreamFactory>
             // attach the iceCream part
             if (BaseIceCream.IsIceCream((IceCreamIngredientTypes)iceCream.Ingredients[i]))
             {
-                // The world argument is ignored here; the sprite follows the current world and the
-                // "icecream" upgrade level.
-                productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetIceCreamIngredient((IceCreamIngredientTypes)iceCream.Ingredients[i], GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), 
+                // The sprite follows the given world and the "icecream" upgrade level.
+                productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetIceCreamIngredient((IceCreamIngredientTypes)iceCream.Ingredients[i], world, 
                     LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct("icecream")), structure.transform, Vector3.zero, 1f);
                 productRenderer.name = ((IceCreamIngredientTypes)iceCream.Ingredients[i]).ToString();
             }
             else if(BaseIceCream.IsTopping((IceCreamIngredientTypes)iceCream.Ingredients[i]))
             {
                 // attach the topping part
-                toppingRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetIceCreamIngredient((IceCreamIngredientTypes)iceCream.Ingredients[i], (IceCreamIngredientTypes)iceCream.Ingredients[0], GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(),
+                toppingRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetIceCreamIngredient((IceCreamIngredientTypes)iceCream.Ingredients[i], (IceCreamIngredientTypes)iceCream.Ingredients[0], world,
                     LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct("icecream")), productRenderer.transform, BaseIceCream.GetOffsetTopping((IceCreamIngredientTypes)iceCream.Ingredients[i], (IceCreamIngredientTypes)iceCream.Ingredients[0]), 1f);
                 toppingRenderer.name = ((IceCreamIngredientTypes)iceCream.Ingredients[i]).ToString();
             }   

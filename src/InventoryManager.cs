@@ -35,9 +35,9 @@ public class InventoryManager : LocalSingletonBehaviour<InventoryManager>
     }
 
     /// <summary>
-    /// Match is by the int hash from GetHashProduct; a miss is only logged.
+    /// Match is by the hash string from GetHashProduct; a miss is only logged.
     /// </summary>
-    public bool ProductExist(int hashProduct)
+    public bool ProductExist(string hashProduct)
     {
         foreach (Product prod in products)
         {

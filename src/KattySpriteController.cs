@@ -100,8 +100,8 @@ public class KattySpriteController : MonoBehaviour
         Animator.SetFloat("SpeedX", dirX);
         Animator.SetFloat("SpeedY", dirZ);
 
-        // The Run check uses the size of the scaled delta, so under 0.1 the character counts as
-        // standing.
+        // The Run check uses the size of the scaled delta, so only a still agent (a zero delta)
+        // counts as standing.
         if ((dir).magnitude >= 0.1f)
         {
             Animator.SetBool("Run", true);
@@ -125,14 +125,13 @@ public class KattySpriteController : MonoBehaviour
 
     private float GetMaxValueOfVector3(Vector3 vec)
     {
-        // The floor of 1 keeps vectors shorter than 1 on every axis from being scaled up. These
-        // pass through unchanged.
-        return Mathf.Clamp(Mathf.Max(new[] { Mathf.Abs(vec.x), Mathf.Abs(vec.y), Mathf.Abs(vec.z) }), 1, float.MaxValue);
+        // A zero vector gives 0, and the division by it is turned to 0 in FixedNormalized.
+        return Mathf.Clamp(Mathf.Max(new[] { Mathf.Abs(vec.x), Mathf.Abs(vec.y), Mathf.Abs(vec.z) }), 0, float.MaxValue);
     }
 
     /// <summary>
-    /// Scales so the largest axis is at most 1 and keeps the ratios. Example: (4, 0, -2) has max 4
-    /// and gives (1, 0, -0.5). (0.02, 0, 0.01) is unchanged.
+    /// Scales so the largest axis is 1 and keeps the ratios. Example: (4, 0, -2) has max 4
+    /// and gives (1, 0, -0.5). (0.02, 0, 0.01) gives (1, 0, 0.5).
     /// </summary>
     private Vector3 FixedNormalized(Vector3 vector)
     {

@@ -20,7 +20,7 @@ public class SimpleProductFactory : LocalSingletonBehaviour<SimpleProductFactory
         
         // attach the product part
 
-        SpriteRenderer productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetProductSprite(((ProductTypes)product.Type),GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(),
+        SpriteRenderer productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetProductSprite(((ProductTypes)product.Type),world,
             LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct(((ProductTypes)product.Type).ToString().ToLower())), structure.transform, Vector3.zero, 1f);
         productRenderer.name = ((ProductTypes)product.Type).ToString();
 
