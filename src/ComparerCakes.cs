@@ -9,15 +9,14 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
     public bool EqualCakes(CakeInfo cake, CakeInfo template, float errorDecorDistance = 1)
     {
         bool shortcakeCheck = false;
-        bool toppingCheck = false;
-        bool decorCheck = false;
+        bool toppingCheck = true;
+        bool decorCheck = true;
 
         List<GameObject> toppings = new List<GameObject>();
         List<GameObject> decors = new List<GameObject>();
 
         //Hay misma cantidad de shortcakes?
         // --> No, false
-        // --> Si, debe tener 2 shortcakes, sino, false
         // --> Si, revisar si los sprites son los mismos, sino, false  
         if (cake.Shortcakes.Count.Equals(template.Shortcakes.Count))
         {
@@ -33,6 +32,10 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
                 {
                     shortcakeCheck = false;
                 }
+            }
+            else
+            {
+                shortcakeCheck = cake.Shortcakes[0].GetComponent<Image>().sprite.Equals(template.Shortcakes[0].GetComponent<Image>().sprite);
             }
         }
         else
@@ -96,7 +99,7 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
                             continue;
                         }
                         isDecorCorrect = true;
-                        decors.Add(tempDecor);
+                        decors.Add(decorObj);
                         break;
                     }
                 }
@@ -199,7 +202,7 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
                             continue;
                         }
                         isDecorCorrect = true;
-                        decors.Add(tempDecor);
+                        decors.Add(decorObj);
                         break;
                     }
                 }

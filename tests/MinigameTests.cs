@@ -64,6 +64,7 @@ public class MinigameTests : GameTest
 		Assert.True(MinigameManager.I.GameStarted);
 
 		Place(Rebuild());
+		Assert.True(ComparerCakes.I.EqualCakes(Cake, Template, MinigameManager.I.ErrorDecorDistance));
 		var shown = Finish();
 		Assert.Contains("Precent success comparers: 100", shown);
 		Assert.Equal(4, shown.Split('\n').Count(l => l.StartsWith("Canvas2D/ProgressBar1(Clone)/Slot") && l.EndsWith("/Green")));

@@ -192,7 +192,7 @@ namespace Minigame {
         /// </summary>
         IEnumerator StartRotateComparer(GameObject compare, float power, int it) {
             Vector3 startSize = compare.transform.localScale;
-            float startAngle = compare.transform.localEulerAngles.x;
+            float startAngle = compare.transform.localEulerAngles.z;
             float zAngle = 0;
             for (int i = 0; i < it; i++) {
                 while (zAngle > -2) {

@@ -174,8 +174,8 @@ namespace Minigame {
             
             yield return IEScale(cake, 0.45f, 0.7f);
             yield return IEMoveTo(cake, pointLeftCake.transform.position, 0.7f);
-            // This local shadows the templateCake field. The field, not this spawned copy, is used
-            // for the win check further down.
+            // This local shadows the templateCake field. Its flat copy, not the field, is used for
+            // the win check further down.
             GameObject templateCake = SpawnTemplateCake(cake.transform.parent, cake);
             GameObject ungroupedTemplateCake = UngroupCake(templateCake);
             GameObject ungroupedCake = UngroupCake(cake);
@@ -189,7 +189,7 @@ namespace Minigame {
             List<ComparerCakes.Compare> comparers = LocalSingletonBehaviour<ComparerCakes>.I.GetComparers(ungroupedCake.GetComponent<CakeInfo>(), ungroupedTemplateCake.GetComponent<CakeInfo>(), errorDecorDistance);
             yield return LocalSingletonBehaviour<MinigameGUIManager>.I.DrawComparers(comparers, ungroupedCake);
 
-            bool win = LocalSingletonBehaviour<ComparerCakes>.I.EqualCakes(ungroupedCake.GetComponent<CakeInfo>(), this.templateCake.GetComponent<CakeInfo>(), errorDecorDistance);
+            bool win = LocalSingletonBehaviour<ComparerCakes>.I.EqualCakes(ungroupedCake.GetComponent<CakeInfo>(), ungroupedTemplateCake.GetComponent<CakeInfo>(), errorDecorDistance);
             int countSuccessComparers = 0;
             foreach (ComparerCakes.Compare c in comparers) {
                 if (c.Success) {
