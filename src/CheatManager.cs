@@ -286,9 +286,9 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
         NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
             new AchievmentInfo("passworld1",1,true));
         NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
-            new AchievmentInfo("passworld2",1,true));
+            new AchievmentInfo("passworld2",2,true));
         NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
-            new AchievmentInfo("passworld3",1,true));
+            new AchievmentInfo("passworld3",3,true));
 
         GlobalSingletonBehaviour<TransitionManager>.I.LoadMap();
     }

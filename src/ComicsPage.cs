@@ -109,10 +109,15 @@ public class ComicsPage : MonoBehaviour
     }
     private IEnumerator WaitContinue()
     {
-        // On mobile this waits until no finger is down and never waits for a fresh touch.
+        // On mobile this waits until no finger is down, then for a fresh touch.
         if (Application.isMobilePlatform)
         {
             while (!Input.touchCount.Equals(0))
+            {
+                yield return null;
+            }
+
+            while (Input.touchCount.Equals(0))
             {
                 yield return null;
             }

@@ -64,6 +64,12 @@ public class LevelGUIManager : LocalSingletonBehaviour<LevelGUIManager>
         countClientsText.text = countClients.ToString();
     }
 
+    public override void DoDestroy()
+    {
+        base.DoDestroy();
+        GlobalSingletonBehaviour<UserData>.I.OnPiastersChanged -= UserData_I_OnPiastersChanged;
+    }
+
     /// <summary>
     /// Pauses GameTimer, whose DeltaTime drives the level clock.
     /// </summary>

@@ -111,6 +111,7 @@ public class LevelShopGUIManager : LocalSingletonBehaviour<LevelShopGUIManager>
     {
         base.DoDestroy();
         GlobalSingletonBehaviour<UserData>.I.OnMoneyChanged -= UserData_OnMoneyChanged;
+        GlobalSingletonBehaviour<UserData>.I.OnPiastersChanged -= UserData_OnPiastersChanged;
     }
 
     public void ButtonPauseClicked()

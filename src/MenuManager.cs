@@ -34,6 +34,10 @@ public class MenuManager : LocalSingletonBehaviour<MenuManager> {
 		GlobalSingletonBehaviour<UserData>.I.OnProfileChanged += UserData_I_OnProfileChanged;
 	}
 
+	public override void DoDestroy() {
+		GlobalSingletonBehaviour<UserData>.I.OnProfileChanged -= UserData_I_OnProfileChanged;
+	}
+
 	//-------------- Event Handlers
 	public void ExtrasButtonClick() {
 		LocalSingletonBehaviour<RENDATIA_WindowManager>.I.OpenWindow(null, null, "ExtrasPanel");

@@ -85,8 +85,8 @@ public class UIAchievment : MonoBehaviour
 
         float startDistance = Vector3.Distance(currPos, to);
         float currDistance = 0f;
-        // Stops within 10 units of the target, so the last position is close to but not exactly
-        // `to`.
+        // Stops within 10 units of the target, so the last position is close to `to`, or `to`
+        // itself when a step would pass it.
         while (Vector3.Distance(currPos, to) > 10)
         {
             currDistance = Vector3.Distance(currPos, to);
@@ -103,8 +103,8 @@ public class UIAchievment : MonoBehaviour
             currValue = fly_direction * speed * Time.deltaTime;
             curr_distance += currValue.magnitude;
             // Progress is distance travelled along the straight line divided by its length, used
-            // as the curve parameter.
-            currPos = Utils.GetBezier2Point(from, middle_pnt, to, curr_distance / distance);
+            // as the curve parameter up to 1.
+            currPos = Utils.GetBezier2Point(from, middle_pnt, to, Mathf.Clamp01(curr_distance / distance));
             curr_direction = currPos - GetComponent<RectTransform>().localPosition;
             curr_direction.Normalize();
             GetComponent<RectTransform>().localPosition = currPos;

@@ -658,7 +658,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
         // holds only consecutive levels.
         for (int i = 1; i < COUNT_LEVELS + 1; ++i)
         {
-            DUMPS.Add(GetLevelDump(i));
+            DUMPS.Add(GetLevelDump(i, false));
             if (DUMPS[DUMPS.Count - 1] == null)
             {
                 DUMPS.RemoveAt(DUMPS.Count - 1);                
@@ -859,7 +859,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
         }        
         Jin.Profiles.ProfilesManager.Instance.Settings.SetValue("volumeMuteAudio", value);
 
-        Jin.Profiles.ProfilesManager.Instance.SaveCurrentProfile();
+        Jin.Profiles.ProfilesManager.Instance.SaveSettings();
     }
 
     public void SaveOffTips(bool value)
@@ -878,7 +878,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
         else
         {
             Jin.Profiles.ProfilesManager.Instance.GetCurrentProfile(false).SetValue("volumeOffTips", value);
-            Jin.Profiles.ProfilesManager.Instance.SaveSettings();
+            Jin.Profiles.ProfilesManager.Instance.SaveCurrentProfile();
         }
     }
 

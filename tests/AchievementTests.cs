@@ -92,4 +92,22 @@ public class AchievementTests : GameTest
 		Assert.Contains("Description text=\"Host: serve 100 happy guests\"", Run("wait 1", "show"));
 		Assert.DoesNotContain("UIAchievment", Run("wait 3", "show"));
 	}
+
+	[Fact]
+	public void OnLongFramesThePopUpStillReachesItsEndsAndIsPooled()
+	{
+		NewProfile();
+		Run("call TransitionManager.LoadLevel 1 true false", "wait 6");
+		Post("servecustomers", 1, false, 2);
+		// A slow machine's frames: each step of the fly-in and fly-out covers 0.8 of the way.
+		float step = EngineHost.FrameStep;
+		EngineHost.FrameStep = 0.16f;
+		try
+		{
+			AchievementManager.I.StartCoroutine(AchievementManager.I.StartShowAchievements());
+			Assert.Contains("UIAchievment(Clone)/Description", Run("wait 1", "show"));
+			Assert.DoesNotContain("UIAchievment", Run("wait 4", "show"));
+		}
+		finally { EngineHost.FrameStep = step; }
+	}
 }

@@ -36,6 +36,16 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void ANameWindowClosedWithoutANameMakesOneProfileWhenOpenedAgain()
+	{
+		var log = Run("wait 4", "click CreatingProfilePanel/Close", "wait 1", "click Play", "wait 1", "type InputField Anna", "click CreatingProfilePanel/Ok", "wait 5",
+			"call TransitionManager.LoadMenu", "wait 5", "click ChangeProfile", "wait 1", "click Add", "wait 1", "click CreatingProfilePanel/Close", "wait 1",
+			"click Add", "wait 1", "type InputField Bob", "click CreatingProfilePanel/Ok", "wait 1");
+		Assert.DoesNotContain("Profile Name Exist", log);
+		Assert.Equal(new[] { "Anna", "Bob" }, UserData.I.Profiles.Select(p => p.Name));
+	}
+
+	[Fact]
 	public void ChangeAndRemoveProfiles()
 	{
 		NewProfile("Anna");

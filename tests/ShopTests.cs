@@ -128,4 +128,13 @@ public class ShopTests : GameTest
 		Assert.Contains("CakeOvenTray02", shown);
 		Assert.Contains("LevelStartPanel=Open", shown);
 	}
+
+	[Fact]
+	public void InTheNextWorldsFirstLevelAllLevelDumpsStillHoldThePreviousWorlds()
+	{
+		Run("call UserData.AddAndSetProfile Anna");
+		for (int n = 1; n <= 20; n++) UserData.I.SaveLevelDump(new LevelDump(n, LevelData.I.GetLevel(n).Goal));
+		Run("call TransitionManager.LoadLevel 21 true false", "wait 5");
+		Assert.Equal(20, UserData.I.GetAllLevelDumps().Count);
+	}
 }
