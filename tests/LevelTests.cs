@@ -99,6 +99,20 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void TheFactoriesDrawEveryLayerFromTheWorldTheyAreAskedFor()
+	{
+		Enter(9);
+		var cake = new Cake(new List<CakeIngredientTypes> { CakeIngredientTypes.Shortcake1, CakeIngredientTypes.Topping1, CakeIngredientTypes.Decor1 });
+		var iceCream = new IceCream1(new List<IceCreamIngredientTypes> { IceCreamIngredientTypes.IceCream, IceCreamIngredientTypes.Topping1 });
+		foreach (var product in new Product[] { cake, iceCream, new Product(ProductTypes.Soda) })
+		{
+			var layers = BaseFactory.GetProduct(product, 2).GetComponentsInChildren<UnityEngine.SpriteRenderer>();
+			Assert.NotEmpty(layers);
+			Assert.All(layers, r => Assert.Contains("/World02/", r.sprite.name));
+		}
+	}
+
+	[Fact]
 	public void AWrongProductIsNotServedTheTrashBinEmptiesTheTrayAndABiscuitIsServed()
 	{
 		Enter(7);
