@@ -94,8 +94,8 @@ public class TutorialImplementation02 : TutorialImplementation
     /// <param name="notification"></param>
     private void AddToInventory(Notification notification)
     {
-        // The first pickup is the cake from the oven tray, which goes to the topping step. Any
-        // later pickup is treated as the topped cake and directs the player to the table.
+        // The first pickup is the cake from the oven tray, which goes to the topping step. The
+        // next is treated as the topped cake and directs the player to the table.
         countItemsAdded++;
 
         if (countItemsAdded == 1)
@@ -117,6 +117,8 @@ public class TutorialImplementation02 : TutorialImplementation
             LocalSingletonBehaviour<TutorialManager>.I.SetArrow(cacheTable.gameObject, SidesTutorialArrow.Bot, 100);
 
             LocalSingletonBehaviour<TutorialManager>.I.ShowPanelHint(LocalizationManager.GetLocalizedString("tutorial_hnt_level2_hint5"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0, 0f, LocalSingletonBehaviour<TutorialManager>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot), false, false, 1f);
+
+            StopObserve("AddToInventory");
         }
     }
 
@@ -179,6 +181,8 @@ public class TutorialImplementation02 : TutorialImplementation
         NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "CakeOvenTray01");
 
         StartObserve("AddToInventory");
+
+        StopObserve("OnCakeOvenOrderComplete");
     }
 
     //********************************************************************************************************************************

@@ -13,8 +13,7 @@ public class TutorialImplementation14 : TutorialImplementation
 	{
         base.Launch();
         NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", false);
-        // No TurnOnObject is posted, so the firework stays in the state SetActiveAllObjects left
-        // it in.
+        NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "Firework");
         SendEventRotateArrow("Firework", 150, SidesTutorialArrow.Top);
         LocalSingletonBehaviour<TutorialManager>.I.ShowPanelHint (LocalizationManager.GetLocalizedString("tutorial_hnt_level14_hint1"), true, null, new System.Action(StopTutorial), null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0, 0, LocalSingletonBehaviour<TutorialManager>.I.GetSizePanelHint().z), SidesTutorialArrow.Top), true, true, 7f, false);
     }

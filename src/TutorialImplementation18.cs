@@ -26,9 +26,8 @@ public class TutorialImplementation18 : TutorialImplementation
 		cacheTable.Available = true;
 		LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = false;
 		LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = false;
-		// OnClientAppear is never unobserved, so every new client re-caches the table and
-		// re-subscribes to orders.
 		StartObserve("OnOrderAppear");
+		StopObserve("OnClientAppear");
 	}
 
 	private void OnOrderAppear(Notification notification)

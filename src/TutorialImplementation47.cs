@@ -25,9 +25,8 @@ public class TutorialImplementation47 : TutorialImplementation {
         cacheTable.Available = true;
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = false;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = false;
-        // OnClientAppear stays observed, so later clients overwrite cacheTable and repeat these
-        // settings.
         StartObserve("OnOrderAppear");
+        StopObserve("OnClientAppear");
     }
 
     private void OnOrderAppear(Notification notification)

@@ -473,13 +473,12 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             case SidesTutorialArrow.Right:
                 return new Vector3((lastPositionArrow.x + offset.x), lastPositionArrow.y, lastPositionArrow.z);
 
-            // Top swaps components, returning y = z + offset.z and z = old y, unlike the other
-            // cases that keep the layout.
+            // On the XY plane of SetArrowMinigame, Top and Bot move y by offset.z.
             case SidesTutorialArrow.Top:
-                return new Vector3(lastPositionArrow.x, (lastPositionArrow.z + offset.z), lastPositionArrow.y);
+                return new Vector3(lastPositionArrow.x, (lastPositionArrow.y + offset.z), lastPositionArrow.z);
 
             case SidesTutorialArrow.Bot:
-                return new Vector3(lastPositionArrow.x, lastPositionArrow.y, lastPositionArrow.z - offset.z);
+                return new Vector3(lastPositionArrow.x, (lastPositionArrow.y - offset.z), lastPositionArrow.z);
         }
 
         return new Vector3(lastPositionArrow.x, lastPositionArrow.y, lastPositionArrow.z);

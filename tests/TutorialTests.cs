@@ -63,10 +63,11 @@ public class TutorialTests : GameTest
 		Assert.Empty(Errors());
 	}
 
-	[Fact] public void Level2sTutorialBakesToppingsServesThenShowsTheTrashbin() => Follow(2, ("wait 0", 1, ""), ("click TableClient1;wait 8", 2, "CakeOven1"),
+	// A second cake baked along the way, picked up once the first is served, leaves the hints where they are.
+	[Fact] public void Level2sTutorialBakesToppingsServesThenShowsTheTrashbinWhateverASecondCakeDoes() => Follow(2, ("wait 0", 1, ""), ("click TableClient1;wait 8", 2, "CakeOven1"),
 		("click CakeOven1(Clone);wait 14", 3, "CakeOven1,CakeOvenTray01"), ("click CakeOvenTray01;wait 4", 4, "CakeOven1,CakeOvenTray01,ShortcakeTopping1"),
-		("click ShortcakeTopping1(Clone);wait 8", 7, "CakeOvenTray01,ShortcakeTopping1"), ("click ShortcakeTopping1(Clone);wait 4", 5, "CakeOvenTray01"),
-		("click TableClient1;wait 4", 6, "CakeOvenTray01,Trashbin"), ("wait 8", 0, null));
+		("click CakeOven1(Clone);click ShortcakeTopping1(Clone);wait 8", 7, "CakeOvenTray01,ShortcakeTopping1"), ("click ShortcakeTopping1(Clone);wait 4", 5, "CakeOvenTray01"),
+		("click TableClient1;click CakeOvenTray01;wait 6", 6, "CakeOvenTray01,Trashbin"), ("wait 8", 0, null));
 	[Fact] public void Level3sTutorialPointsAtTheSodaThenEnds() => Follow(3, ("click TableClient1;wait 8", 1, "Soda"), ("wait 8", 0, null));
 	[Fact] public void Level4sTutorialPointsAtTheIceCreamThenEnds() => Follow(4, ("click TableClient1;wait 8", 1, "IceCream"), ("wait 8", 0, null));
 	[Fact] public void Level5sTutorialLeadsThroughIceCreamAndToppingToServing() => Follow(5, ("click TableClient1;wait 5", 1, ""), ("wait 4", 2, "IceCream"),
@@ -76,9 +77,20 @@ public class TutorialTests : GameTest
 		("click Biscuit(Clone);click Biscuit(Clone);wait 3;click TableClient1;click TableClient2;wait 5;click Biscuit(Clone);wait 3;click TableClient3;wait 5", 7, "Biscuit"),
 		("wait 8", 0, null));
 	[Fact] public void Level9sTutorialPointsAtTheDecorThenEnds() => Follow(9, ("click TableClient1;wait 8", 1, "Decor1"), ("wait 8", 0, null));
-	[Fact] public void Level14sTutorialShowsTheFireworkHintThenEnds() => Follow(14, ("wait 0", 1, ""), ("wait 8", 0, null));
+	[Fact] public void Level14sTutorialShowsTheFireworkHintThenEnds() => Follow(14, ("wait 0", 1, "Firework"), ("wait 8", 0, null));
 	[Fact] public void Level18sTutorialPointsAtTheGuestsTableThenEnds() => Follow(18, ("click TableClient1;wait 6", 1, ""), ("wait 4", 0, null));
 	[Fact] public void Level47sTutorialPointsAtTheTableThenEnds() => Follow(47, ("click TableClient1;wait 5", 1, ""), ("wait 4", 0, null));
+
+	// No minigame places its arrow yet; a hint above or below it moves on screen (y), as the arrow does.
+	[Fact]
+	public void AMinigameHintSitsAboveOrBelowItsArrowOnScreen()
+	{
+		NewProfile();
+		Run("call TransitionManager.LoadLevel 2", "wait 5");
+		TutorialManager.I.SetArrowMinigame(new Vector3(300, 400, 0), SidesTutorialArrow.Top, 200);
+		Assert.Equal(new Vector3(300, 750, 0), TutorialManager.I.GetPositionPanelHintMinigame(new Vector3(0, 0, 150), SidesTutorialArrow.Top));
+		Assert.Equal(new Vector3(300, 450, 0), TutorialManager.I.GetPositionPanelHintMinigame(new Vector3(0, 0, 150), SidesTutorialArrow.Bot));
+	}
 
 	[Fact]
 	public void SkipOrClosingTheLastHintStopsTheTutorial()
