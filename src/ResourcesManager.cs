@@ -44,14 +44,14 @@ public class ResourcesManager : GlobalSingletonBehaviour<ResourcesManager>
     {
         // Example: world 3, shortcake Base, ingredient Cream loads
         // "Sprites\Ingredients\World03\cake\base\cream".
-        var tempResult = Resources.Load<Sprite>
+        var sprite = Resources.Load<Sprite>
         (CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}\\{1}".Mfs(shortcake.ToString().ToLower(), ingredient.ToString().ToLower()));
-        if (tempResult == null)
+        if (sprite == null)
         {
             Debug.LogError("Cake ingredient with path not founded: {0}".Mfs(CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}\\{1}".Mfs(shortcake.ToString().ToLower(), ingredient.ToString().ToLower())));
         }
 
-        return tempResult;
+        return sprite;
     }
 
     /// <summary>
@@ -63,13 +63,13 @@ public class ResourcesManager : GlobalSingletonBehaviour<ResourcesManager>
     public Sprite GetCakeIngredient(CakeIngredientTypes ingredient, int world)
     {
         // The no-upgrade cake path, without a shortcake subfolder.
-        var tempResult = Resources.Load<Sprite>((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}".Mfs(ingredient.ToString().ToLower())));
-        if (tempResult == null)
+        var sprite = Resources.Load<Sprite>((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}".Mfs(ingredient.ToString().ToLower())));
+        if (sprite == null)
         {
             Debug.LogError((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}".Mfs(ingredient.ToString().ToLower())));
         }
 
-        return tempResult;
+        return sprite;
     }
 
     /// <summary>
@@ -80,13 +80,13 @@ public class ResourcesManager : GlobalSingletonBehaviour<ResourcesManager>
     public Sprite GetCakeIngredient(CakeIngredientTypes ingredient, int world, int upgrade)
     {
         // Example: world 9, Cream, upgrade 2 loads "...World09\cake\cream\02\cream".
-        var tempResult = Resources.Load<Sprite>((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(ingredient.ToString().ToLower(), upgrade, ingredient.ToString().ToLower())));
-        if (tempResult == null)
+        var sprite = Resources.Load<Sprite>((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(ingredient.ToString().ToLower(), upgrade, ingredient.ToString().ToLower())));
+        if (sprite == null)
         {
             Debug.LogError((CAKE_INGREDIENTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(ingredient.ToString().ToLower(), upgrade, ingredient.ToString().ToLower())));
         }
 
-        return tempResult;
+        return sprite;
     }
 
     public Sprite GetIceCreamIngredient(IceCreamIngredientTypes topping, IceCreamIngredientTypes icecream, int world, int upgrade)
@@ -111,13 +111,13 @@ public class ResourcesManager : GlobalSingletonBehaviour<ResourcesManager>
     /// <returns></returns>
     public Sprite GetProductSprite(ProductTypes product, int world, int upgrade)
     {
-        var tempResult = Resources.Load<Sprite>((PRODUCTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(product.ToString().ToLower(), upgrade, product.ToString().ToLower())));
-        if (tempResult == null)
+        var sprite = Resources.Load<Sprite>((PRODUCTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(product.ToString().ToLower(), upgrade, product.ToString().ToLower())));
+        if (sprite == null)
         {
             Debug.LogError(PRODUCTS_PATH.Mfs(world) + "{0}\\{1:00}\\{0}".Mfs(product.ToString().ToLower(), upgrade, product.ToString().ToLower()));
         }
 
-        return tempResult;
+        return sprite;
     }
 
     /// <summary>
@@ -136,15 +136,15 @@ public class ResourcesManager : GlobalSingletonBehaviour<ResourcesManager>
     public RuntimeAnimatorController GetClientAnimator(int type, int world)
     {
         // Example: type 2, world 5 loads "Animations/Clients/02/05/Client02".
-        var tempResult = Resources.Load<RuntimeAnimatorController>("Animations/Clients/{0:00}/{1:00}/Client{0:00}".Mfs(type, world));
-        if (tempResult == null)
+        var controller = Resources.Load<RuntimeAnimatorController>("Animations/Clients/{0:00}/{1:00}/Client{0:00}".Mfs(type, world));
+        if (controller == null)
         {
             // Falls back to the world 1 animator when the world-specific one is missing; may still
             // return null.
-            tempResult = Resources.Load<RuntimeAnimatorController>("Animations/Clients/{0:00}/{1:00}/Client{0:00}".Mfs(type, 1));
+            controller = Resources.Load<RuntimeAnimatorController>("Animations/Clients/{0:00}/{1:00}/Client{0:00}".Mfs(type, 1));
         }
 
-        return tempResult;
+        return controller;
     }
 
     public Sprite GetAchievmentIcon(string title, string value)
