@@ -53,9 +53,9 @@ public static class GameConst
 
         Dictionary<string, int> upgrades = GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(world);
 
-        foreach (string value in DecorUpgrades)
+        foreach (string decorUpgrade in DecorUpgrades)
         {
-            if (upgrades.ContainsKey(value) && upgrades[value] > 1)
+            if (upgrades.ContainsKey(decorUpgrade) && upgrades[decorUpgrade] > 1)
             {
                 addTime++;
             }
