@@ -65,7 +65,7 @@ namespace Jin.Profiles
             return true;
         }
 
-        // Removes the profile and its file; the current profile becomes none if it was this one.
+        // Removes the profile and its file.
         public bool DeleteProfile(string name)
         {
             Profile profile = GetProfile(name);
