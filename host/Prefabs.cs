@@ -85,7 +85,7 @@ public static class Prefabs
 		if (key.StartsWith("CakeOven") && key != "CakeOvenTrays")
 		{
 			Obj("CakeOvenSprite", go.transform).AddComponent<Animator>();
-			Add<CakeOven>(go, "cakeTemple", new CakeTemple { Ingredients = new List<CakeIngredientTypes> { (CakeIngredientTypes)(CakeIngredientTypes.Shortcake1 + n - 1) } });
+			Add<CakeOven>(go, "cakeTemple", new CakeTemple { Ingredients = new List<CakeIngredientTypes> { CakeIngredientTypes.Shortcake1 + n - 1 } });
 		}
 		else if (key == "CakeOvenTrays")
 		{
