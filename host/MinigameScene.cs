@@ -81,8 +81,8 @@ public static partial class Scenes
 		var decorPanel = Add<DecorPanel>(dp, "tabs", tabs);
 		for (int t = 0; t < tabs.Length; t++)
 		{
-			int num = t + 1;
-			ClickButton("ButtonTab" + num, dp.transform, 820, 600 - t * 90).onClick.AddListener(() => decorPanel.OpenTab(num));
+			int tabNumber = t + 1;
+			ClickButton("ButtonTab" + tabNumber, dp.transform, 820, 600 - t * 90).onClick.AddListener(() => decorPanel.OpenTab(tabNumber));
 		}
 
 		var start = Window("StartPanel", wm);
@@ -121,11 +121,11 @@ public static partial class Scenes
 
 		public CakeSprites()
 		{
-			int ns = Enum.GetValues(typeof(CakeShortcakeTypes)).Length, nt = Enum.GetValues(typeof(CakeToppingTypes)).Length;
-			Shortcakes = Loads(ns, i => "Shortcake" + i);
-			ShortcakesUI = Loads(ns, i => "ShortcakeUI" + i);
-			Toppings = Loads(nt, i => "Topping" + i);
-			ToppingsUI = Loads(nt, i => "ToppingUI" + i);
+			int shortcakeCount = Enum.GetValues(typeof(CakeShortcakeTypes)).Length, toppingCount = Enum.GetValues(typeof(CakeToppingTypes)).Length;
+			Shortcakes = Loads(shortcakeCount, i => "Shortcake" + i);
+			ShortcakesUI = Loads(shortcakeCount, i => "ShortcakeUI" + i);
+			Toppings = Loads(toppingCount, i => "Topping" + i);
+			ToppingsUI = Loads(toppingCount, i => "ToppingUI" + i);
 			for (int t = 0; t < 5; t++)
 				Decors[t] = Loads(DecorLevels, l => "Decor" + (t + 1) + "_" + (l + 1));
 		}
