@@ -46,12 +46,12 @@ namespace UnityEngine
         [NonSerialized] float m_StateUntil = -1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        void Set() { m_StateUntil = Time.time + StateTime; }
-        public void SetTrigger(string name) { Set(); }
-        public void SetBool(string name, bool value) { Set(); }
-        public void SetInteger(string name, int value) { Set(); }
-        public void SetFloat(string name, float value) { Set(); }
-        public void Rebind() { Set(); }
+        void EnterState() { m_StateUntil = Time.time + StateTime; }
+        public void SetTrigger(string name) { EnterState(); }
+        public void SetBool(string name, bool value) { EnterState(); }
+        public void SetInteger(string name, int value) { EnterState(); }
+        public void SetFloat(string name, float value) { EnterState(); }
+        public void Rebind() { EnterState(); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(Time.time < m_StateUntil); }
     }
 
