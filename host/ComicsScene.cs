@@ -7,7 +7,7 @@ using static SceneKit;
 // and leads to the Map (-1).
 public static partial class Scenes
 {
-	static readonly int[] ComicsTarget = { 1, 21, 25, 41, -1 };
+	static readonly int[] ComicsTarget = { TransitionManager.WORLD1_FIRST_LEVEL_NUM, TransitionManager.WORLD2_FIRST_LEVEL_NUM, 25, TransitionManager.WORLD3_FIRST_LEVEL_NUM, -1 };
 	static readonly int[] ComicsPages = { 3, 2, 2, 2, 3 };
 
 	public static void Comics(int number)
