@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using TMPro;
 using RENDATIA;
 
-// The player's commands (shared/DESIGN.md): each runs, then the loop goes on for a frame; the output and the new log lines are returned.
+// The player's commands (README.md): each runs, then the loop goes on for a frame; the output and the new log lines are returned.
 public static class Commands
 {
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
