@@ -8,7 +8,7 @@ public class CakeFactory : LocalSingletonBehaviour<CakeFactory>
 {
     public GameObject GetCakeObject(Cake cake, int world, float size = 1)
     {
-        if((object)cake == null)
+        if(cake == null)
         {
             Debug.Log("CAKE IS NULL");
         }
@@ -34,7 +34,7 @@ public class CakeFactory : LocalSingletonBehaviour<CakeFactory>
         }
         // Ingredient order matters: toppings and decor parent to the most recent shortcake, so a
         // shortcake must come before them in the list or shortcakeRenderer is still null.
-        for (int i = 0; i < (cake).Ingredients.Count; i++)
+        for (int i = 0; i < cake.Ingredients.Count; i++)
         {
             if (Cake.IsShortcake((CakeIngredientTypes)cake.Ingredients[i]))
             {

@@ -95,7 +95,7 @@ public class CakeOven : BaseObject
     {
         Processing = true;
 
-        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeOvenStartCooking", (object)cakeTemple);
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeOvenStartCooking", cakeTemple);
 
         transform.parent.parent.GetComponent<CakeOvenController>().BobSpriteController.Point = transform.parent.GetSiblingIndex();
         transform.parent.parent.GetComponent<CakeOvenController>().BobSpriteController.State = BobSpriteController.States.GoSwitch;

@@ -85,7 +85,7 @@ public class CakeToppingMixer : BaseObject
 
         mixingCake = cake;
 
-        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeToppingMixerStartCooking", (object)mixingCake);
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeToppingMixerStartCooking", mixingCake);
 
         DrawCake();
 
@@ -151,7 +151,7 @@ public class CakeToppingMixer : BaseObject
 
         isMixing = false;
 
-        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeToppingMixerCompleteCooking", (object)mixingCake);
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnCakeToppingMixerCompleteCooking", mixingCake);
 
         Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("jon_ready"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 

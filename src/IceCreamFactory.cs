@@ -7,7 +7,7 @@ public class IceCreamFactory : LocalSingletonBehaviour<IceCreamFactory>
 {
     public GameObject GetIceCreamObject(BaseIceCream iceCream, int world, float size = 1)
     {
-        if ((object)iceCream == null)
+        if (iceCream == null)
             Debug.Log("ICE CREAM IS NULL");
         // create the structure
         GameObject structure = new GameObject(iceCream.GetShortName());
@@ -17,7 +17,7 @@ public class IceCreamFactory : LocalSingletonBehaviour<IceCreamFactory>
 
         // A topping parents to the latest ice cream part, so an ice cream ingredient must precede
         // any topping or productRenderer is null.
-        for (int i = 0; i < (iceCream).Ingredients.Count; i++)
+        for (int i = 0; i < iceCream.Ingredients.Count; i++)
         {
             // attach the iceCream part
             if (BaseIceCream.IsIceCream((IceCreamIngredientTypes)iceCream.Ingredients[i]))

@@ -12,17 +12,17 @@ public class SimpleProductFactory : LocalSingletonBehaviour<SimpleProductFactory
     public GameObject GetSimpleProduct(Product product, int world, float size = 1)
     {
         // Only logs for a type with ingredients; the object is still built.
-        if (Product.IngredientsAvailable(((ProductTypes)product.Type)))
+        if (Product.IngredientsAvailable(product.Type))
             Debug.Log("Not suitable type for this factory");
 
         // create the structure
-        GameObject structure = new GameObject(string.Format("{0}", ((ProductTypes)product.Type).ToString()));
+        GameObject structure = new GameObject(string.Format("{0}", product.Type.ToString()));
         
         // attach the product part
 
-        SpriteRenderer productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetProductSprite(((ProductTypes)product.Type),world,
-            LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct(((ProductTypes)product.Type).ToString().ToLower())), structure.transform, Vector3.zero, 1f);
-        productRenderer.name = ((ProductTypes)product.Type).ToString();
+        SpriteRenderer productRenderer = LocalSingletonBehaviour<BaseFactory>.I.InstanceSpriteObject(GlobalSingletonBehaviour<ResourcesManager>.I.GetProductSprite(product.Type,world,
+            LocalSingletonBehaviour<UpgradesManager>.I.GetUpgradeForProduct(product.Type.ToString().ToLower())), structure.transform, Vector3.zero, 1f);
+        productRenderer.name = product.Type.ToString();
 
         structure.transform.localScale = new Vector3(size, size, size);
         return structure;
