@@ -50,8 +50,6 @@ public class TableTray : BaseObject
 
 	public override IEnumerator Process()
 	{
-		var p = product;
-
 		if (product == null && TargetProduct != null)
 		{
 			// Takes only an inventory item matching the target order; nothing is taken when none

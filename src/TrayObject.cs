@@ -56,10 +56,8 @@ public class TrayObject : BaseObject
 			yield break;
 		}
 
-		var prod = product;
-
 		// The product stays on the tray when the inventory cannot take it.
-		if (!LocalSingletonBehaviour<InventoryManager>.I.AddToInventory(prod))
+		if (!LocalSingletonBehaviour<InventoryManager>.I.AddToInventory(product))
 		{
 			yield break;
 		}
