@@ -28,12 +28,12 @@ public class BaseIceCream : Product {
 	
     List<IceCreamIngredientTypes> GetIceCreamIngredients(List<Enum> list)
     {
-		List<IceCreamIngredientTypes> list2 = new List<IceCreamIngredientTypes>();
+		List<IceCreamIngredientTypes> ingredients = new List<IceCreamIngredientTypes>();
 		foreach(Enum ingredient in list){
 			// Throws if an entry is not an IceCreamIngredientTypes value.
-			list2.Add((IceCreamIngredientTypes) ingredient);
+			ingredients.Add((IceCreamIngredientTypes) ingredient);
 		}
-		return list2;
+		return ingredients;
 	}
 	
     /// <summary>

@@ -154,23 +154,23 @@ public class CakeOvenController : MonoBehaviour
         return false;
     }
 
-    public void AddInOrder(CakeOven cake)
+    public void AddInOrder(CakeOven oven)
     {
-        order.Add(cake);
+        order.Add(oven);
     }
 
-    public void RemoveFromOrder(CakeOven cake)
+    public void RemoveFromOrder(CakeOven oven)
     {
-        order.RemoveAll(x => x == cake);
+        order.RemoveAll(x => x == oven);
     }
 
-    public void RemoveLastOrder(CakeOven cake)
+    public void RemoveLastOrder(CakeOven oven)
     {
         // Stops at index 1, so the entry at index 0 is never removed; that is the order being
         // cooked.
         for (int i = order.Count - 1; i > 0; i--)
         {
-            if (order[i] == cake)
+            if (order[i] == oven)
             {
                 order.RemoveAt(i);
                 break;

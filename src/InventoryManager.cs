@@ -414,10 +414,10 @@ public class InventoryManager : LocalSingletonBehaviour<InventoryManager>
 
                         if (((Cake)client.Client.Orders[0].Product).AvailableCake(productCopy))
                         {
-                            Cake productCopy2 = productCopy.GetUpdatedCakeIngredients((Cake)client.Client.Orders[0].Product);
+                            Cake updatedCopy = productCopy.GetUpdatedCakeIngredients((Cake)client.Client.Orders[0].Product);
                             // Merges only while the result is still short of the full order, as
                             // NotFullEquals decides; otherwise the part goes into its own slot.
-                            if (((Cake)client.Client.Orders[0].Product).NotFullEquals(productCopy2))
+                            if (((Cake)client.Client.Orders[0].Product).NotFullEquals(updatedCopy))
                             {
                                 ((Cake)prod).Ingredients.AddRange(product.Ingredients);
                                 ((Cake)prod).UpdateCakeIngredients((Cake)client.Client.Orders[0].Product);
@@ -476,7 +476,7 @@ public class InventoryManager : LocalSingletonBehaviour<InventoryManager>
             return;
         }
 
-        GameObject temp = null;
+        GameObject productModel = null;
         int offsetX = 0;
         float sizeProduct = 0.0f;
         for (int i = 0; i < products.Count; i++)
@@ -501,21 +501,21 @@ public class InventoryManager : LocalSingletonBehaviour<InventoryManager>
 
             }
 
-            temp = BaseFactory.GetProduct(products[i], GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), sizeProduct);
-            temp.transform.SetParent(inventory.transform, true);
-            temp.transform.localPosition = Vector3.zero;
-            temp.transform.localEulerAngles = Vector3.zero;
+            productModel = BaseFactory.GetProduct(products[i], GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), sizeProduct);
+            productModel.transform.SetParent(inventory.transform, true);
+            productModel.transform.localPosition = Vector3.zero;
+            productModel.transform.localEulerAngles = Vector3.zero;
 
             // Centres the icons: with 2 items offsetX is -1 and 0, giving x = -40 and 40; with 1
             // item offsetX is 0, giving x = 0.
             offsetX = i - products.Count / 2;
             if (products.Count % 2 == 0)
             {
-                temp.transform.localPosition = new Vector3(offsetX * PRODUCT_OFFSET_X + PRODUCT_OFFSET_X / 2, PRODUCT_OFFSET_Y, -0.1f);
+                productModel.transform.localPosition = new Vector3(offsetX * PRODUCT_OFFSET_X + PRODUCT_OFFSET_X / 2, PRODUCT_OFFSET_Y, -0.1f);
             }
             else
             {
-                temp.transform.localPosition = new Vector3(offsetX * PRODUCT_OFFSET_X, PRODUCT_OFFSET_Y, -0.1f);
+                productModel.transform.localPosition = new Vector3(offsetX * PRODUCT_OFFSET_X, PRODUCT_OFFSET_Y, -0.1f);
             }
         }
     }

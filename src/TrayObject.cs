@@ -87,11 +87,11 @@ public class TrayObject : BaseObject
 			return;
 		}
 
-		GameObject p = BaseFactory.GetProduct(product, GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), sizeProduct);
+		GameObject productModel = BaseFactory.GetProduct(product, GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentWorld(), sizeProduct);
 
-		p.transform.SetParent(productParent.transform);
-		p.transform.localPosition = Vector3.zero;
-		p.transform.localEulerAngles = Vector3.zero;
+		productModel.transform.SetParent(productParent.transform);
+		productModel.transform.localPosition = Vector3.zero;
+		productModel.transform.localEulerAngles = Vector3.zero;
 	}
 
 	#endregion PrivateMethods
