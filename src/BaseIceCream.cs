@@ -12,7 +12,7 @@ public class BaseIceCream : Product {
     /// new list, so adding to it does not change the product.
     /// </summary>
     [Newtonsoft.Json.JsonProperty("Ingredients", ItemConverterType = typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
-    public List<IceCreamIngredientTypes> CakeIngredients
+    public List<IceCreamIngredientTypes> IceCreamIngredients
     {
 		get{ return GetIceCreamIngredients(this.Ingredients); }
 		set{ 
