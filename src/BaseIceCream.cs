@@ -12,7 +12,7 @@ public class BaseIceCream : Product {
     /// new list, so adding to it does not change the product.
     /// </summary>
     [Newtonsoft.Json.JsonProperty("Ingredients", ItemConverterType = typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
-    public List<IceCreamIngredientTypes> CakeIngredients
+    public List<IceCreamIngredientTypes> IceCreamIngredients
     {
 		get{ return GetIceCreamIngredients(this.Ingredients); }
 		set{ 
@@ -28,12 +28,12 @@ public class BaseIceCream : Product {
 	
     List<IceCreamIngredientTypes> GetIceCreamIngredients(List<Enum> list)
     {
-		List<IceCreamIngredientTypes> list2 = new List<IceCreamIngredientTypes>();
+		List<IceCreamIngredientTypes> ingredients = new List<IceCreamIngredientTypes>();
 		foreach(Enum ingredient in list){
 			// Throws if an entry is not an IceCreamIngredientTypes value.
-			list2.Add((IceCreamIngredientTypes) ingredient);
+			ingredients.Add((IceCreamIngredientTypes) ingredient);
 		}
-		return list2;
+		return ingredients;
 	}
 	
     /// <summary>
