@@ -288,13 +288,13 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     {
         switch (this.Level.Number)
         {
-            case 20:
+            case TransitionManager.WORLD1_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld1", 1, true, 1));
                 break;
-            case 40:
+            case TransitionManager.WORLD2_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld2", 2, true, 1));
                 break;
-            case 60:
+            case TransitionManager.WORLD3_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld3", 3, true, 1));
                 break;
         }

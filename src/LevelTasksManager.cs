@@ -108,11 +108,11 @@ public class LevelTasksManager : LocalSingletonBehaviour<LevelTasksManager>
             {
                 if (!TaskProrgess.ContainsKey(task.Name))
                 {
-                    reward += 5;
+                    reward += GameConst.REWARD_FOR_ONE_TASK;
                 }
                 else if (!TaskProrgess[task.Name])
                 {
-                    reward += 5;
+                    reward += GameConst.REWARD_FOR_ONE_TASK;
                 }
             }
         }
