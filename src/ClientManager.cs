@@ -179,13 +179,13 @@ public class ClientManager : LocalSingletonBehaviour<ClientManager>
 
     public int CountExistClients()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < countClients; i++)
         {
-            num += clientPoints[i].Clients.Count;
+            count += clientPoints[i].Clients.Count;
         }
 
-        return num;
+        return count;
     }
 
     public void UpdateMoodClients(int delta)

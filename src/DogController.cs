@@ -83,8 +83,8 @@ public class DogController : LocalSingletonBehaviour<DogController>
     /*----Sub methods----*/
     private void ApplySpeed()
     {
-        int tempArtifactNumber = GlobalSingletonBehaviour<UserData>.I.GetArtifact("speeddog");
-        SpeedFactor = Convert.ToSingle(GlobalSingletonBehaviour<ConfigManager>.I.GetArtifactPropertieValue(string.Format("speeddog_{0}", tempArtifactNumber), "speed"));
+        int level = GlobalSingletonBehaviour<UserData>.I.GetArtifact("speeddog");
+        SpeedFactor = Convert.ToSingle(GlobalSingletonBehaviour<ConfigManager>.I.GetArtifactPropertieValue(string.Format("speeddog_{0}", level), "speed"));
     }
     private void OnArtifactBought(Notification notification)
     {

@@ -126,11 +126,11 @@ public class ItemManager : LocalSingletonBehaviour<ItemManager>
         while (timerChecker > 0f)
         {
             timerChecker -= Time.deltaTime;
-            var g = dropItems.Where(x => x != null && x.State != BaseDropItem.DropItemStates.Dead && x.State != BaseDropItem.DropItemStates.Ready)
+            var flyingItems = dropItems.Where(x => x != null && x.State != BaseDropItem.DropItemStates.Dead && x.State != BaseDropItem.DropItemStates.Ready)
                     .ToList();
-            foreach (var item2 in g)
+            foreach (var item in flyingItems)
             {
-                Debug.Log(item2.name + " - " + item2.State);
+                Debug.Log(item.name + " - " + item.State);
             }
             if (dropItems.Where(x => x != null && x.State != BaseDropItem.DropItemStates.Dead && x.State != BaseDropItem.DropItemStates.Ready).Count() > 0)
             {

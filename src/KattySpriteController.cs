@@ -136,12 +136,12 @@ public class KattySpriteController : MonoBehaviour
     private Vector3 FixedNormalized(Vector3 vector)
     {
         float maxVal = GetMaxValueOfVector3(vector);
-        Vector3 temp = new Vector3(Mathf.Clamp(vector.x / maxVal, -1, 1), Mathf.Clamp(vector.y / maxVal, -1, 1), Mathf.Clamp(vector.z / maxVal, -1, 1));
+        Vector3 directionVector = new Vector3(Mathf.Clamp(vector.x / maxVal, -1, 1), Mathf.Clamp(vector.y / maxVal, -1, 1), Mathf.Clamp(vector.z / maxVal, -1, 1));
         // A NaN or infinite component becomes 0.
-        temp.x = float.IsInfinity(temp.x) || float.IsNaN(temp.x) ? 0 : temp.x;
-        temp.y = float.IsInfinity(temp.y) || float.IsNaN(temp.y) ? 0 : temp.y;
-        temp.z = float.IsInfinity(temp.z) || float.IsNaN(temp.z) ? 0 : temp.z;
+        directionVector.x = float.IsInfinity(directionVector.x) || float.IsNaN(directionVector.x) ? 0 : directionVector.x;
+        directionVector.y = float.IsInfinity(directionVector.y) || float.IsNaN(directionVector.y) ? 0 : directionVector.y;
+        directionVector.z = float.IsInfinity(directionVector.z) || float.IsNaN(directionVector.z) ? 0 : directionVector.z;
 
-        return temp;
+        return directionVector;
     }
 }

@@ -134,9 +134,9 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 
         // The handler is hooked before the panel opens, so the level loop starts only after the
         // start panel finishes closing.
-        var lsp = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("LevelStartPanel").GetComponent<LevelStartPanel>();
+        var levelStartPanel = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("LevelStartPanel").GetComponent<LevelStartPanel>();
 
-        lsp.OnCloseFinish += () =>
+        levelStartPanel.OnCloseFinish += () =>
             {
                 if (!GlobalSingletonBehaviour<UserData>.I.GetTutorialTurnState())
                 {
@@ -148,7 +148,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
                 // loop begins.
                 StartCoroutine(LevelWorker()); 
             };
-        lsp.Init();
+        levelStartPanel.Init();
         LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "LevelStartPanel");
     }
 
@@ -234,18 +234,18 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 	        AchievmentHandlerWorlds();	
 
 
-            LevelDump tmpLevelDump = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(this.Level.Number, true);
-            int additionalScore = 0;
-            if (tmpLevelDump != null)
+            LevelDump savedLevelDump = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(this.Level.Number, true);
+            int savedScore = 0;
+            if (savedLevelDump != null)
             {
-                additionalScore = tmpLevelDump.Scores;
+                savedScore = savedLevelDump.Scores;
             }
 
 
-            LevelDump tmpLevelDumpCurrent = new LevelDump(this.Level.Number, Mathf.Max(EarnedMoney, additionalScore));
-            tmpLevelDumpCurrent.ProgressTasks = LocalSingletonBehaviour<LevelTasksManager>.I.GetNewTaskProgress();
+            LevelDump newLevelDump = new LevelDump(this.Level.Number, Mathf.Max(EarnedMoney, savedScore));
+            newLevelDump.ProgressTasks = LocalSingletonBehaviour<LevelTasksManager>.I.GetNewTaskProgress();
 
-            GlobalSingletonBehaviour<UserData>.I.SaveLevelDump(tmpLevelDumpCurrent);
+            GlobalSingletonBehaviour<UserData>.I.SaveLevelDump(newLevelDump);
         }
         // Exactly one finish panel opens: expert, goal or fail. Init runs before OpenWindow.
         if (EarnedMoney >= Level.Expert)

@@ -48,21 +48,21 @@ public class LevelTasksManager : LocalSingletonBehaviour<LevelTasksManager>
         {
             return;
         }
-        BaseTask tmpTask = null;
+        BaseTask foundTask = null;
         foreach (BaseTask task in Tasks)
         {
             if (task.Name.Equals(name))
             {
-                tmpTask = task;
+                foundTask = task;
                 break;
             }
         }
 
 
-        if (tmpTask != null)
+        if (foundTask != null)
         {
             // The completion sound plays only when UpdateTask returns true.
-            if (tmpTask.UpdateTask(value))
+            if (foundTask.UpdateTask(value))
             {
                 SingletonGlobal<AudioManager>.Instance.PlaySound(
                 GlobalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_task"),
@@ -86,13 +86,13 @@ public class LevelTasksManager : LocalSingletonBehaviour<LevelTasksManager>
 
     public Dictionary<string, bool> GetNewTaskProgress()
     {
-        Dictionary<string, bool> tmpReturnDictionary = new Dictionary<string, bool>();
+        Dictionary<string, bool> newTaskProgress = new Dictionary<string, bool>();
         foreach (BaseTask task in Tasks)
         {
             // Duplicate task names would throw on Add.
-            tmpReturnDictionary.Add(task.Name, task.Unlocked);
+            newTaskProgress.Add(task.Name, task.Unlocked);
         }
-        return tmpReturnDictionary;
+        return newTaskProgress;
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class LevelTasksManager : LocalSingletonBehaviour<LevelTasksManager>
 
     public List<BaseTask> GetDoneTasks()
     {
-        List<BaseTask> baseTask = new List<BaseTask>();
+        List<BaseTask> doneTasks = new List<BaseTask>();
 
         foreach (BaseTask task in Tasks)
         {
@@ -129,14 +129,14 @@ public class LevelTasksManager : LocalSingletonBehaviour<LevelTasksManager>
             {
                 if (!TaskProrgess.ContainsKey(task.Name))
                 {
-                    baseTask.Add(task);
+                    doneTasks.Add(task);
                 }
                 else if (!TaskProrgess[task.Name])
                 {
-                    baseTask.Add(task);
+                    doneTasks.Add(task);
                 }
             }
         }
-        return baseTask;
+        return doneTasks;
     }
 }

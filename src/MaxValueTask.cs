@@ -42,10 +42,10 @@ public class MaxValueTask : BaseTask
 
             // Convert.ToInt32 accepts numbers and numeric strings. Doubles are rounded, so 4.6
             // becomes 5. A value that fails is logged and gives false.
-            int isValue = Convert.ToInt32(value);
+            int reportedValue = Convert.ToInt32(value);
 
-            if ( isValue > MaxValue )
-                MaxValue = isValue;
+            if ( reportedValue > MaxValue )
+                MaxValue = reportedValue;
 
             // Example: with target 10, reports of 4 then 12 return false then true.
             if ( Unlocked && was != Unlocked )
