@@ -134,9 +134,9 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 
         // The handler is hooked before the panel opens, so the level loop starts only after the
         // start panel finishes closing.
-        var lsp = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("LevelStartPanel").GetComponent<LevelStartPanel>();
+        var levelStartPanel = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("LevelStartPanel").GetComponent<LevelStartPanel>();
 
-        lsp.OnCloseFinish += () =>
+        levelStartPanel.OnCloseFinish += () =>
             {
                 if (!GlobalSingletonBehaviour<UserData>.I.GetTutorialTurnState())
                 {
@@ -148,7 +148,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
                 // loop begins.
                 StartCoroutine(LevelWorker()); 
             };
-        lsp.Init();
+        levelStartPanel.Init();
         LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "LevelStartPanel");
     }
 
@@ -234,18 +234,18 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 	        AchievmentHandlerWorlds();	
 
 
-            LevelDump tmpLevelDump = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(this.Level.Number, true);
-            int additionalScore = 0;
-            if (tmpLevelDump != null)
+            LevelDump savedLevelDump = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(this.Level.Number, true);
+            int savedScore = 0;
+            if (savedLevelDump != null)
             {
-                additionalScore = tmpLevelDump.Scores;
+                savedScore = savedLevelDump.Scores;
             }
 
 
-            LevelDump tmpLevelDumpCurrent = new LevelDump(this.Level.Number, Mathf.Max(EarnedMoney, additionalScore));
-            tmpLevelDumpCurrent.ProgressTasks = LocalSingletonBehaviour<LevelTasksManager>.I.GetNewTaskProgress();
+            LevelDump newLevelDump = new LevelDump(this.Level.Number, Mathf.Max(EarnedMoney, savedScore));
+            newLevelDump.ProgressTasks = LocalSingletonBehaviour<LevelTasksManager>.I.GetNewTaskProgress();
 
-            GlobalSingletonBehaviour<UserData>.I.SaveLevelDump(tmpLevelDumpCurrent);
+            GlobalSingletonBehaviour<UserData>.I.SaveLevelDump(newLevelDump);
         }
         // Exactly one finish panel opens: expert, goal or fail. Init runs before OpenWindow.
         if (EarnedMoney >= Level.Expert)
@@ -288,13 +288,13 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     {
         switch (this.Level.Number)
         {
-            case 20:
+            case TransitionManager.WORLD1_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld1", 1, true, 1));
                 break;
-            case 40:
+            case TransitionManager.WORLD2_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld2", 2, true, 1));
                 break;
-            case 60:
+            case TransitionManager.WORLD3_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", new AchievmentInfo("passworld3", 3, true, 1));
                 break;
         }
