@@ -37,17 +37,17 @@ public class SkillMeterProgressBar : MonoBehaviour
 
 	public void UpdateBar(float value, float maxValue, float demoValue, SkillMeterData.Types type)
 	{
-		float value2 = 0f;
-		float width = 0f;
+		float mainFillX = 0f;
+		float demoFillX = 0f;
 
 		// Offset is (value/max - 1) * width: value 3 of 4 at width 200 moves the fill to -50,
 		// value 0 to -200 (hidden). maxValue 0 gives a non-finite position.
-		value2 = (value / maxValue) * (mainProgressBarFillImage.rectTransform.rect.width) - mainProgressBarFillImage.rectTransform.rect.width;
-		width = (demoValue / maxValue) * (demoProgressBarFillImage.rectTransform.rect.width) - demoProgressBarFillImage.rectTransform.rect.width;
+		mainFillX = (value / maxValue) * (mainProgressBarFillImage.rectTransform.rect.width) - mainProgressBarFillImage.rectTransform.rect.width;
+		demoFillX = (demoValue / maxValue) * (demoProgressBarFillImage.rectTransform.rect.width) - demoProgressBarFillImage.rectTransform.rect.width;
 
 		 
-		mainProgressBarFillImage.rectTransform.localPosition = new Vector2(value2, startFillY);
-		demoProgressBarFillImage.rectTransform.localPosition = new Vector2(width, startFillY);
+		mainProgressBarFillImage.rectTransform.localPosition = new Vector2(mainFillX, startFillY);
+		demoProgressBarFillImage.rectTransform.localPosition = new Vector2(demoFillX, startFillY);
 
 		// A type without a case keeps the previous icon.
 		switch (type)
