@@ -130,7 +130,7 @@ public abstract class BasePlateUpgrade : MonoBehaviour, IPointerClickHandler, IP
 		if(UpgradeValue == 0)
 			yield break;
 
-		GlobalSingletonBehaviour<UserData>.I.OnMoneyChanged += UserData_I_OnEarnedMoneyChanged;
+		GlobalSingletonBehaviour<UserData>.I.OnMoneyChanged += UserData_I_OnMoneyChanged;
 
 		// GetCost reads Key and upgradeValue, so it runs after GetKey and CheckNextUpgrade. The
 		// sprite update needs cost, so it comes after GetCost.
@@ -152,7 +152,7 @@ public abstract class BasePlateUpgrade : MonoBehaviour, IPointerClickHandler, IP
 	{
 	}
 
-	private void UserData_I_OnEarnedMoneyChanged()
+	private void UserData_I_OnMoneyChanged()
 	{
 		UpdateSprite();
 	}
@@ -356,7 +356,7 @@ public abstract class BasePlateUpgrade : MonoBehaviour, IPointerClickHandler, IP
 	{
 		// Unsubscribing a handler that was never added is harmless in C#, so this also covers
 		// plates that stopped at upgrade value 0.
-		GlobalSingletonBehaviour<UserData>.I.OnMoneyChanged -= UserData_I_OnEarnedMoneyChanged;
+		GlobalSingletonBehaviour<UserData>.I.OnMoneyChanged -= UserData_I_OnMoneyChanged;
 	}
 
 	/// <summary>
