@@ -40,8 +40,7 @@ public class LevelShopGUIManager : LocalSingletonBehaviour<LevelShopGUIManager>
 
     private void InitButtonArtifact()
     {
-        Button tmpButtonArtifact = buttonArtifact.GetComponent<Button>();
-        tmpButtonArtifact.onClick.AddListener(OnButtonArtifact);
+        buttonArtifact.GetComponent<Button>().onClick.AddListener(OnButtonArtifact);
     }
 
     private void OnButtonArtifact()
