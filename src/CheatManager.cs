@@ -16,89 +16,89 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
         {
             KeyCode.R, new Dictionary<int, string>()
             {
-                { 3, "ReloadLevel" },
-                { 5, "ReloadLevel" },
-                { 7, "ReloadLevel" },
+                { TransitionManager.ID_SCENE_WORLD_01, "ReloadLevel" },
+                { TransitionManager.ID_SCENE_WORLD_02, "ReloadLevel" },
+                { TransitionManager.ID_SCENE_WORLD_03, "ReloadLevel" },
             }
         },
         {
             KeyCode.G, new Dictionary<int, string>()
             {
-                { 3, "ScoresToGoal" },
-                { 5, "ScoresToGoal" },
-                { 7, "ScoresToGoal" },
+                { TransitionManager.ID_SCENE_WORLD_01, "ScoresToGoal" },
+                { TransitionManager.ID_SCENE_WORLD_02, "ScoresToGoal" },
+                { TransitionManager.ID_SCENE_WORLD_03, "ScoresToGoal" },
             }
         },
         {
             KeyCode.E, new Dictionary<int, string>()
             {
-                { 3, "ScoresToExpert" },
-                { 5, "ScoresToExpert" },
-                { 7, "ScoresToExpert" },
+                { TransitionManager.ID_SCENE_WORLD_01, "ScoresToExpert" },
+                { TransitionManager.ID_SCENE_WORLD_02, "ScoresToExpert" },
+                { TransitionManager.ID_SCENE_WORLD_03, "ScoresToExpert" },
             }
         },
         {
             KeyCode.S, new Dictionary<int, string>()
             {
-                { 3, "SetEnergyToMax" },
-                { 5, "SetEnergyToMax" },
-                { 7, "SetEnergyToMax" },
+                { TransitionManager.ID_SCENE_WORLD_01, "SetEnergyToMax" },
+                { TransitionManager.ID_SCENE_WORLD_02, "SetEnergyToMax" },
+                { TransitionManager.ID_SCENE_WORLD_03, "SetEnergyToMax" },
             }
         },
         {
             KeyCode.N, new Dictionary<int, string>()
             {
-                { 3, "NextLevel" },
-                { 5, "NextLevel" },
-                { 7, "NextLevel" },
+                { TransitionManager.ID_SCENE_WORLD_01, "NextLevel" },
+                { TransitionManager.ID_SCENE_WORLD_02, "NextLevel" },
+                { TransitionManager.ID_SCENE_WORLD_03, "NextLevel" },
             }
         },
         {
             KeyCode.B, new Dictionary<int, string>()
             {
-                { 3, "BackLevel" },
-                { 5, "BackLevel" },
-                { 7, "BackLevel" },
+                { TransitionManager.ID_SCENE_WORLD_01, "BackLevel" },
+                { TransitionManager.ID_SCENE_WORLD_02, "BackLevel" },
+                { TransitionManager.ID_SCENE_WORLD_03, "BackLevel" },
             }
         },
         {
             KeyCode.Alpha1, new Dictionary<int, string>()
             {
-                { 3, "AddMoneyGame" },
-                { 5, "AddMoneyGame" },
-                { 7, "AddMoneyGame" },
-                { 4, "AddMoneyShop" },
-                { 6, "AddMoneyShop" },
-                { 8, "AddMoneyShop" },
+                { TransitionManager.ID_SCENE_WORLD_01, "AddMoneyGame" },
+                { TransitionManager.ID_SCENE_WORLD_02, "AddMoneyGame" },
+                { TransitionManager.ID_SCENE_WORLD_03, "AddMoneyGame" },
+                { TransitionManager.ID_SCENE_SHOP_01, "AddMoneyShop" },
+                { TransitionManager.ID_SCENE_SHOP_02, "AddMoneyShop" },
+                { TransitionManager.ID_SCENE_SHOP_03, "AddMoneyShop" },
             }
         },
         {
             KeyCode.O, new Dictionary<int, string>()
             {
-                { 2, "OpenLevels" },
+                { TransitionManager.ID_SCENE_MAP, "OpenLevels" },
             }
         },
         {
             KeyCode.Z, new Dictionary<int, string>()
             {
-                { 2, "OpenOneLevel" },
+                { TransitionManager.ID_SCENE_MAP, "OpenOneLevel" },
             }
         },
         {
             KeyCode.P, new Dictionary<int, string>()
             {
-                { 2, "RemoveUpdates" },
+                { TransitionManager.ID_SCENE_MAP, "RemoveUpdates" },
             }
         },
         {
             KeyCode.D, new Dictionary<int, string>()
             {
-                { 2, "DebugSave" },
+                { TransitionManager.ID_SCENE_MAP, "DebugSave" },
             }
         }
     };
     /// <summary>
-    /// Cycled by the L key. The wrap-around limit of 4 in Update must match this array's length.
+    /// Cycled by the L key, starting again from the first after the last.
     /// </summary>
     private string[] languages = new string[] { "en", "ru", "de", "fr" };
     private int languageIndex;
@@ -123,7 +123,7 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
         if (Input.GetKeyDown(KeyCode.L))
         {
             languageIndex++;
-            if (languageIndex >= 4)
+            if (languageIndex >= languages.Length)
                 languageIndex = 0;
             LocalizationManager.Instance.LoadLocalization(languages[languageIndex]);
         }
@@ -192,15 +192,15 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
         // Levels 20, 40 and 60 close a world and advance the matching world achievement.
         switch (level.Number)
         {
-            case 20:
+            case TransitionManager.WORLD1_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                 new AchievmentInfo("passworld1", 1, true));
                 break;
-            case 40:
+            case TransitionManager.WORLD2_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                 new AchievmentInfo("passworld2", 2, true));
                 break;
-            case 60:
+            case TransitionManager.WORLD3_END_LEVEL_NUM:
                 NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                 new AchievmentInfo("passworld3", 3, true));
                 break;
@@ -313,15 +313,15 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
 
             switch (level.Number)
             {
-                case 20:
+                case TransitionManager.WORLD1_END_LEVEL_NUM:
                     NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                     new AchievmentInfo("passworld1", 1, true));
                     break;
-                case 40:
+                case TransitionManager.WORLD2_END_LEVEL_NUM:
                     NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                     new AchievmentInfo("passworld2", 2, true));
                     break;
-                case 60:
+                case TransitionManager.WORLD3_END_LEVEL_NUM:
                     NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler",
                     new AchievmentInfo("passworld3", 3, true));
                     break;

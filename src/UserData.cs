@@ -627,15 +627,15 @@ public class UserData : GlobalSingletonBehaviour<UserData>
         {
             if ((number + 1).Equals(TransitionManager.I.GetCurrentLevel()))
             {
-                if (TransitionManager.I.GetCurrentLevel() == 1)
+                if (TransitionManager.I.GetCurrentLevel() == TransitionManager.WORLD1_FIRST_LEVEL_NUM)
                 {
                     return null;
                 }
-                if (TransitionManager.I.GetCurrentLevel() == 21)
+                if (TransitionManager.I.GetCurrentLevel() == TransitionManager.WORLD2_FIRST_LEVEL_NUM)
                 {
                     return null;
                 }
-                if (TransitionManager.I.GetCurrentLevel() == 41)
+                if (TransitionManager.I.GetCurrentLevel() == TransitionManager.WORLD3_FIRST_LEVEL_NUM)
                 {
                     return null;
                 }
