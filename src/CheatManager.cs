@@ -302,13 +302,13 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
         var count = GlobalSingletonBehaviour<LevelData>.I.CountLevels;
         Level level = null;
         LevelDump dump = null;
-        LevelDump dump1 = null;
+        LevelDump savedDump = null;
         var dictionary = new Dictionary<string, bool>();
         for (int i = 0; i < count; i++)
         {
             level = GlobalSingletonBehaviour<LevelData>.I.GetLevel(i + 1);
-            dump1 = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(i + 1, true);
-            if (dump1!=null && dump1.Scores >= level.Goal)
+            savedDump = GlobalSingletonBehaviour<UserData>.I.GetLevelDump(i + 1, true);
+            if (savedDump!=null && savedDump.Scores >= level.Goal)
                 continue;
 
             switch (level.Number)

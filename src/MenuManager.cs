@@ -103,12 +103,12 @@ public class MenuManager : LocalSingletonBehaviour<MenuManager> {
 		// When creation fails, the error panel's OK button leads back to profile creation. A
 		// duplicate name gets its own message.
 		if (result != CreateProfileErrorCodes.Ok) {
-			var panel2 = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
-			panel2.OnOk += Panel_ErrorCreatingProfile_OnOk;
+			var errorPanel = LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("CommonPanel1").GetComponent<CommonPanel1>();
+			errorPanel.OnOk += Panel_ErrorCreatingProfile_OnOk;
 			if (result == CreateProfileErrorCodes.ProfileExist) {
-				panel2.Init(CommonPanel1.TypePanel.Ok, LocalizationManager.GetLocalizedString("errors_txt1"), LocalizationManager.GetLocalizedString("errors_txt3"));	
+				errorPanel.Init(CommonPanel1.TypePanel.Ok, LocalizationManager.GetLocalizedString("errors_txt1"), LocalizationManager.GetLocalizedString("errors_txt3"));	
 			} else {
-				panel2.Init(CommonPanel1.TypePanel.Ok, LocalizationManager.GetLocalizedString("errors_txt1"), LocalizationManager.GetLocalizedString("errors_txt4"));	
+				errorPanel.Init(CommonPanel1.TypePanel.Ok, LocalizationManager.GetLocalizedString("errors_txt1"), LocalizationManager.GetLocalizedString("errors_txt4"));	
 			}
 			LocalSingletonBehaviour<RENDATIA_WindowManager>.I.OpenWindow(null, null, "CommonPanel1");	
 		} else {

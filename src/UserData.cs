@@ -152,10 +152,10 @@ public class UserData : GlobalSingletonBehaviour<UserData>
             Jin.Profiles.ProfilesManager.Instance.SetCurrentProfile(name, false);
             // A new profile gets each achievement's record (its targets and single) from the data file.
             var records = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(Application.streamingAssetsPath + "/Configs/Achievments.json"));
-            foreach (var a in records.Properties())
+            foreach (var entry in records.Properties())
             {
-                var targets = a.Value["targets"].Select((t, i) => new AchievmentTarget(a.Name, (int)t, false, i + 1)).ToList();
-                SaveAchievment(new Achievment(a.Name, targets, new List<int>(), (bool)a.Value["single"]));
+                var targets = entry.Value["targets"].Select((t, i) => new AchievmentTarget(entry.Name, (int)t, false, i + 1)).ToList();
+                SaveAchievment(new Achievment(entry.Name, targets, new List<int>(), (bool)entry.Value["single"]));
             }
 
             Debug.Log(string.Format("Current profile is {0}",
@@ -674,20 +674,20 @@ public class UserData : GlobalSingletonBehaviour<UserData>
     /// </summary>
     public void SaveLevelDump(LevelDump dump)
     {
-        bool DID_PIASTERS_CHANGE = false;
+        bool DID_MONEY_CHANGE = false;
         
         string KEY = string.Format("leveldump_{0}", dump.Number);
         string INFORMATION = Jin.Profiles.ProfilesManager.Instance.GetCurrentProfile(false).GetValue<string>(KEY);
         if (string.IsNullOrEmpty(INFORMATION))
         {
-            DID_PIASTERS_CHANGE = true;
+            DID_MONEY_CHANGE = true;
         }
         else
         {
             LevelDump BEFORE_DUMP = JsonConvert.DeserializeObject<LevelDump>(INFORMATION);
             if (BEFORE_DUMP == null || BEFORE_DUMP.Scores < dump.Scores)
             {
-                DID_PIASTERS_CHANGE = true;
+                DID_MONEY_CHANGE = true;
             }
         }
 
@@ -696,7 +696,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 
         Jin.Profiles.ProfilesManager.Instance.SaveCurrentProfile();
 
-        if (DID_PIASTERS_CHANGE)
+        if (DID_MONEY_CHANGE)
         {
             OnMoneyChanged();
         }
