@@ -198,8 +198,7 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager> {
 
     public void CreateAchievment(string shortName, List<AchievmentTarget> target, List<int> progress,bool single)
     {
-        var ach = new Achievment(shortName, target,progress,single);
-        achievments.Add(ach);
+        achievments.Add(new Achievment(shortName, target,progress,single));
     }
 
     void Update()

@@ -136,11 +136,9 @@ public class ConfigManager : GlobalSingletonBehaviour<ConfigManager>
 
     public Newtonsoft.Json.JsonSerializerSettings GetSettings()
     {
-        Newtonsoft.Json.JsonSerializerSettings settings = new Newtonsoft.Json.JsonSerializerSettings
+        return new Newtonsoft.Json.JsonSerializerSettings
         {
             TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto
         };
-
-        return settings;
     }
 }

@@ -645,8 +645,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
         string INFORMATION = Jin.Profiles.ProfilesManager.Instance.GetCurrentProfile(false).GetValue<string>(string.Format("leveldump_{0}", number));
         if (!string.IsNullOrEmpty(INFORMATION))
         {           
-            LevelDump dump = JsonConvert.DeserializeObject<LevelDump>(INFORMATION);
-            return dump;
+            return JsonConvert.DeserializeObject<LevelDump>(INFORMATION);
         }
         return null;
     }
