@@ -42,7 +42,7 @@ public class PointOverUIChecker : LocalSingletonBehaviour<PointOverUIChecker>
 
         // Picks the active hit with the greatest depth; on equal depth the earliest result wins,
         // and no active hits return null.
-        int num = -1;
+        int topIndex = -1;
         var maxDepth = int.MinValue;
         for (int i = 0; i < results.Count; i++)
         {
@@ -50,13 +50,13 @@ public class PointOverUIChecker : LocalSingletonBehaviour<PointOverUIChecker>
             {
                 if (results[i].depth > maxDepth)
                 {
-                    num = i;
+                    topIndex = i;
                     maxDepth = results[i].depth;
                 }
             }
         }
 
-        return num.Equals(-1) ? null : results[num].gameObject;
+        return topIndex.Equals(-1) ? null : results[topIndex].gameObject;
     }
 
     public bool RaycastObj(Vector2 pos, GameObject obj)
