@@ -150,16 +150,16 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
         }
 
         // Both cakes must have at least one shortcake, because index 0 is read without a check.
-        comparers.Add(new Compare(template.Shortcakes[0], cake.Shortcakes[0].GetComponent<Image>().sprite.Equals(template.Shortcakes[0].GetComponent<Image>().sprite), 0));
+        comparers.Add(new Compare(template.Shortcakes[0], cake.Shortcakes[0].GetComponent<Image>().sprite.Equals(template.Shortcakes[0].GetComponent<Image>().sprite), TypeIngredient.Shortcake));
         if (template.Shortcakes.Count > 1) {
             if (cake.Shortcakes.Count > 1) {
 
-                comparers.Add(new Compare(template.Shortcakes[1], cake.Shortcakes[1].GetComponent<Image>().sprite.Equals(template.Shortcakes[1].GetComponent<Image>().sprite), 0));
+                comparers.Add(new Compare(template.Shortcakes[1], cake.Shortcakes[1].GetComponent<Image>().sprite.Equals(template.Shortcakes[1].GetComponent<Image>().sprite), TypeIngredient.Shortcake));
 
             } else {
                 // A missing second tier on the player's cake is reported as a miss for the
                 // template tier.
-                comparers.Add(new Compare(template.Shortcakes[1], false, 0));
+                comparers.Add(new Compare(template.Shortcakes[1], false, TypeIngredient.Shortcake));
 
             }
         }
@@ -173,7 +173,7 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
                 GameObject obj = GetToppingWithSpriteAndParent(cake.Toppings, (int)tempTopping.Shortcake.transform.localScale.x, tempTopping.Topping.GetComponent<Image>().sprite);
                 // Toppings are reported only when the counts match. Each entry refers to the
                 // template object, not the player's.
-                comparers.Add(new Compare(tempTopping.Topping, obj != null, 1));
+                comparers.Add(new Compare(tempTopping.Topping, obj != null, TypeIngredient.Topping));
                 if (obj == null) {
                     toppingCheck = false;
                 } else {
@@ -207,7 +207,7 @@ public class ComparerCakes : LocalSingletonBehaviour<ComparerCakes> {
                     }
                 }
                 // Every template decor yields one entry, whether it was matched or not.
-                comparers.Add(new Compare(tempDecor, isDecorCorrect, 2));
+                comparers.Add(new Compare(tempDecor, isDecorCorrect, TypeIngredient.Decor));
             }
         }
 
