@@ -116,13 +116,13 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         }
         // The prefab is loaded a second time here; both loads resolve the same path built from
         // postfix.
-        var tempGo = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
         // Example: postfix "3" names the clone "TutorialImplement3", the same name as the resource
         // file it came from.
-        tempGo.name = "{0}{1}".Mfs("TutorialImplement", postfix);
+        implementationObject.name = "{0}{1}".Mfs("TutorialImplement", postfix);
         // The prefab must carry a TutorialImplementation component, otherwise null is added and
         // Launch throws.
-        tutorialImplements.Add(tempGo.GetComponent<TutorialImplementation>());
+        tutorialImplements.Add(implementationObject.GetComponent<TutorialImplementation>());
         tutorialImplements[tutorialImplements.Count - 1].Launch();
         TutorialButton.SetActive(true);
     }
@@ -138,9 +138,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             return;
         }
 
-        var tempGo = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
-        tempGo.name = "{0}{1}".Mfs("TutorialImplement", postfix);
-        tutorialImplements.Add(tempGo.GetComponent<TutorialImplementation>());
+        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+        implementationObject.name = "{0}{1}".Mfs("TutorialImplement", postfix);
+        tutorialImplements.Add(implementationObject.GetComponent<TutorialImplementation>());
         tutorialImplements[tutorialImplements.Count - 1].Launch();
         TutorialButton.SetActive(true);
     }
@@ -532,10 +532,10 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     /// <param name="offset">отступы окна</param>
     public void MovePanelHint(Vector3 offset)
     {
-        var entity = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<PanelHint>();
-        var entityRect = entity.GetComponent<RectTransform>();
+        var panelHint = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<PanelHint>();
+        var panelHintRect = panelHint.GetComponent<RectTransform>();
         // Moves relative to the current position, so repeated calls accumulate.
-        entityRect.position += offset;
+        panelHintRect.position += offset;
     }
 
     /// <summary>
@@ -552,8 +552,8 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     /// </summary>
     public Vector3 GetSizePanelHint()
     {
-        var entity = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<PanelHint>();
-        return new Vector3(entity.GetComponent<RectTransform>().sizeDelta.x * 0.75f, 0, entity.GetComponent<RectTransform>().sizeDelta.y * 0.75f);
+        var panelHint = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<PanelHint>();
+        return new Vector3(panelHint.GetComponent<RectTransform>().sizeDelta.x * 0.75f, 0, panelHint.GetComponent<RectTransform>().sizeDelta.y * 0.75f);
     }
     #endregion
     #endregion
