@@ -116,7 +116,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         }
         // The prefab is loaded a second time here; both loads resolve the same path built from
         // postfix.
-        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
         // Example: postfix "3" names the clone "TutorialImplement3", the same name as the resource
         // file it came from.
         implementationObject.name = "{0}{1}".Mfs("TutorialImplement", postfix);
@@ -138,7 +138,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             return;
         }
 
-        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+        var implementationObject = Instantiate(GlobalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
         implementationObject.name = "{0}{1}".Mfs("TutorialImplement", postfix);
         tutorialImplements.Add(implementationObject.GetComponent<TutorialImplementation>());
         tutorialImplements[tutorialImplements.Count - 1].Launch();
