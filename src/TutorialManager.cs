@@ -379,37 +379,36 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             ArrowTutorial.SetActive(true);
 
             float x = 0;
-            float z = 0;
+            float y = 0;
 
-            // Screen-space variant: target y is carried in the z local and written back as y, so
-            // the arrow moves on the XY plane.
+            // Screen-space variant: the arrow moves on the XY plane.
             switch (side)
             {
                 case SidesTutorialArrow.Left:
                     x = pos.x - offset;
-                    z = pos.y;
+                    y = pos.y;
                     ArrowTutorial.transform.localEulerAngles = new Vector3(0, 0, 0);
                     break;
                 case SidesTutorialArrow.Right:
                     x = pos.x + offset;
-                    z = pos.y;
+                    y = pos.y;
                     ArrowTutorial.transform.localEulerAngles = new Vector3(0, 0, 180);
                     break;
 
                 case SidesTutorialArrow.Top:
                     x = pos.x;
-                    z = pos.y + offset;
+                    y = pos.y + offset;
                     ArrowTutorial.transform.localEulerAngles = new Vector3(0, 0, 270);
                     break;
 
                 case SidesTutorialArrow.Bot:
                     x = pos.x;
-                    z = pos.y - offset;
+                    y = pos.y - offset;
                     ArrowTutorial.transform.localEulerAngles = new Vector3(0, 0, 90);
                     break;
             }
             // Example: pos (300, 400), Top, offset 200 gives (300, 600, 0).
-            lastPositionArrow = new Vector3(x, z, 0);
+            lastPositionArrow = new Vector3(x, y, 0);
             ArrowTutorial.GetComponent<RectTransform>().position = lastPositionArrow;
             // The true flag marks minigame (UI) mode for the pulsation, matching the RectTransform
             // placement above.
